@@ -1,0 +1,91 @@
+namespace UI.BLL
+{
+	using System;
+	using System.Drawing;
+	using System.Windows.Forms;
+    using Lib;
+
+	public class BLLExpandChildTask
+	{
+		public static void Go(ListViewItem lvi)
+		{
+			FormPool.TaskManage.lvNF.ListViewItemSorter = null;
+
+            string ChildTaskPostData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID +
+                                       "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" +
+                                       MySession.LoginPassword + "&TaskConfigID=" + lvi.SubItems[1].Text;
+
+			string Response = null;
+			UI.Mod.Server server = BLLGetServer.Get();
+			try
+			{
+				Response = Lib.Http.Post(server.Host + "ashxs/GetChildTaskInfoV1.ashx", ref ChildTaskPostData);
+			}
+			catch (Exception)
+			{
+				server.CanUser = false;
+				MessageBox.Show("展开详细信息失败，请检查网络连接");
+				return;
+			}
+
+            ListViewItem ChildTaskListViewItem_Columns = new ListViewItem(new[] { "", "编号", "被接时间", "完成时间", "任务状态", "详情" })
+                {
+                    BackColor = Color.FromArgb(202, 228, 255)
+                };
+
+		    FormPool.TaskManage.lvNF.Items.Insert(lvi.Index + 1, ChildTaskListViewItem_Columns);
+            int i = 2;
+			if (Response.Length > 0)
+			{
+				string[] strArrayChildTask = Response.Split(new[] { '*' });
+
+				foreach (string strChildTask in strArrayChildTask)
+				{
+					string[] strArrayChildTaskInfo = strChildTask.Split(new[] { '|' });
+					string taskStatus = "";
+					string reason = "";
+					switch (strArrayChildTaskInfo[1])
+					{
+						case "1":
+							taskStatus = "等待处理";
+							break;
+
+						case "2":
+							taskStatus = "正在处理";
+							break;
+
+						case "3":
+							taskStatus = "处理完成";
+							break;
+
+						case "4":
+							taskStatus = "处理失败";
+							reason = strArrayChildTaskInfo[4];
+							break;
+
+						case "6":
+							taskStatus = "退回";
+							break;
+					}
+					string beginTime = strArrayChildTaskInfo[2];
+					if (beginTime.Length > 0)
+					{
+						beginTime = DateTime.Parse(beginTime).ToString("M-d H:m:s");
+					}
+					string endTime = strArrayChildTaskInfo[3];
+					if (endTime.Length > 0)
+					{
+						endTime = DateTime.Parse(endTime).ToString("M-d H:m:s");
+					}
+					ListViewItem childTaskListViewItem_Data = new ListViewItem(new[] { "", strArrayChildTaskInfo[0], beginTime, endTime, taskStatus, reason })
+						{
+							BackColor = Color.FromArgb(202, 228, 255)
+						};
+					ListViewItem childTaskListViewItem = childTaskListViewItem_Data;
+					FormPool.TaskManage.lvNF.Items.Insert(lvi.Index + i, childTaskListViewItem);
+					i++;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+/*
+ * Static task fields shared program-wide, starting at zero or empty.
+ */
+namespace UI.Hib
+{
+    public class NowTask
+    {
+        public static long TaskID = 0L;
+        public static string WangAccounID = "";
+        public static long WorkHistoryID = 0L;
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.IO;
+using System.Threading;
+using System.Text;
+using LoginTORBETRO;
+using LoginTORBETRO.Lib;
+
+namespace LoginTORBETRO.BLL
+{
+ public delegate void UpdateState();
+    public class BLLLogin
+    {
+        public void Go()
+        {
+            string result = "";
+            try {  
+                result
+                //登陆验证
+                = Http.Post(
+                    Program.WinLogin.server[Program.WinLogin.mostSpeedIndex] + "ashxs/Login.ashx",
+                "key=torbetro&QQNumber=" + Program.WinLogin.loginName + "&LoginPassword=" + Program.WinLogin.password);
+            }
+            catch (Exception)
+            {
+            }
+            if ((result.Length == 0) || (result.IndexOf("|") < 1))
+            {
+                MessageBox.Show( "用户名或密码错误，由于系统升级，老用户需要从新注册。给你带来的不便敬请谅解！");
+                HtmlElement he = Program.WinLogin.GetElementByTagName("button");
+                he.Style = "color:#fff";
+                he.InnerHtml = "登录";
+            }
+            else if (result.StartsWith("1="))
+            {
+                MessageBox.Show("同一IP最多允许" + result.Substring(2) + "人在线");
+                HtmlElement he = Program.WinLogin.GetElementByTagName("button");
+                he.Style = "color:#fff";
+                he.InnerHtml = "登录";
+            }
+            else
+            {                
+                StringBuilder builder = new StringBuilder();
+                builder.Append(result);
+                builder.Append('|');
+                builder.Append(Program.WinLogin.loginName);
+                builder.Append('|');
+                builder.Append(Program.WinLogin.password);
+                builder.Append('|');
+                builder.Append(Program.WinLogin.Text);
+                builder.Append('|');
+                builder.Append(Program.WinLogin.server[Program.WinLogin.mostSpeedIndex]);
+                for (int i = 0; i < Program.WinLogin.server.Length; i++)
+                {
+                    if (Program.WinLogin.mostSpeedIndex != i)
+                    {
+                        builder.Append('|');
+                        builder.Append(Program.WinLogin.server[i]);
+                    }
+                }             
+                Process.Start(Application.StartupPath + "\\UI.exe", new PasswordHelper().Encrypt(builder.ToString()));
+                builder.Remove(0, builder.Length);
+                //记住我
+                try
+                {
+                   FileStream fs = new FileStream(Application.StartupPath + "\\remember", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
+                    StreamWriter sw = new StreamWriter(fs);
+                    bool rember = bool.Parse(Program.WinLogin.GetElementByID("cbRember").GetAttribute("checked"));
+                    if (rember)
+                    {
+                        sw.Write(Program.WinLogin.loginName + Environment.NewLine + Program.WinLogin.password);
+                    }
+                    else
+                    {
+                        sw.Write(Program.WinLogin.loginName + Environment.NewLine);
+                   }
+                    sw.Write(Environment.NewLine + rember.ToString());
+                    sw.Write(Environment.NewLine + bool.Parse(Program.WinLogin.GetElementByID("cbAutoLogin").GetAttribute("checked")).ToString());
+                    sw.Close();
+                    fs.Close();  
+                }
+                catch (Exception)
+                {
+                }
+                while(true)
+                {
+                   if (Program.HaveRunUI())
+                   {
+                       Thread.Sleep(200);
+                       break;
+                   } 
+                   Thread.Sleep(200);
+                }                
+                Application.Exit();                
+            }
+        }                       
+    }
+}

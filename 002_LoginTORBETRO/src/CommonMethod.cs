@@ -1,0 +1,7 @@
+namespace LoginTORBETRO
+{
+    public static class CommonMethod
+    {
+        public static int autostep = 0;
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.Threading;
+namespace LoginTORBETRO
+{
+    static class Program
+    {
+        public static Login WinLogin = null;
+        public static Mutex mutex;
+        #region "IsHaveUI"
+        public static bool HaveRunUI() 
+        {
+            Process[] processes = Process.GetProcesses();
+            foreach (Process p in processes)
+            {
+                try 
+                {
+                    string file = p.MainModule.FileName.ToString();
+                    if (p.ProcessName.Equals("UI", StringComparison.OrdinalIgnoreCase))
+                    {
+                        return true;
+                    }
+                    else if (p.ProcessName.Equals("GJB", StringComparison.OrdinalIgnoreCase))
+                    {
+                        return true;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+            return false;
+        }
+        #endregion
+        /// <summary>
+        /// 应用程序的主入口点。
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            try
+            {
+                bool ret=true;
+                mutex = new Mutex(true, "loginTORBETRO.exe", out ret);
+
+                if (!ret)
+                {
+                    MessageBox.Show("已经运行");
+                    return;
+                }
+                Application.EnableVisualStyles();
+                Application.SetCompatibleTextRenderingDefault(false);
+                WinLogin = new Login();
+                Application.Run(WinLogin);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message+ex.StackTrace);
+            }
+        }
+
+    }
+}
