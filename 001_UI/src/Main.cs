@@ -18,10 +18,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using UI.BLL;
-using UI.DAL;
 using UI.Lib;
-using UI.Model;
-using UI.Modle;
 
 namespace UI
 {

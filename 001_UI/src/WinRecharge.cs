@@ -20,7 +20,7 @@ namespace UI
 
         protected override void Dispose(bool disposing)
         {
-            UI.Lib.ThreadPool.AbortThread(threadSubmit);
+            UI.ThreadPool.AbortThread(threadSubmit);
             if (disposing && (components != null))
             {
                 components.Dispose();

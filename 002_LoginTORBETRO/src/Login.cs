@@ -317,7 +317,7 @@ namespace LoginTORBETRO
         {
             try
             {
-                this.server = new PasswordHelper().Decrypt(Http.Get("http://config.example/ip.html")).Split(new char[] { ',' });
+                this.server = new PasswordHelper().Decrypt(Http.Get(Properties.Settings.Default.ConfigAddress)).Split(new char[] { ',' });
                 int num = BLLGetServerNetworkSpeed.Go(this.server[0]);
                 this.mostSpeedIndex = 0;
                 for (int i = 1; i < this.server.Length; i++)

@@ -18,6 +18,7 @@ using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
+using LoginTORBETRO.Lib;
 
 namespace UI.BLL
 {

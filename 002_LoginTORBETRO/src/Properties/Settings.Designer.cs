@@ -12,5 +12,13 @@ namespace LoginTORBETRO.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://config.example/ip.html")]
+        public string ConfigAddress {
+            get {
+                return ((string)(this["ConfigAddress"]));
+            }
+        }
     }
 }

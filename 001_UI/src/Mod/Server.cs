@@ -1,0 +1,8 @@
+namespace UI.Mod
+{
+    public class Server
+    {
+        public string Host;
+        public bool CanUser;
+    }
+}
