@@ -43,7 +43,15 @@ namespace StandInServer
             {
                 Version = f[0];
             }
+            LoadTasks();
+            LoadAccountRecords();
+            LoadConfigFiles();
         }
+
+        // Each part of the server that keeps data of its own reads it here, in its own file.
+        static partial void LoadTasks();
+        static partial void LoadAccountRecords();
+        static partial void LoadConfigFiles();
 
         /// <summary>The data file's lines, split on '|'; blank lines and lines starting with '#' left out.</summary>
         public static IEnumerable<string[]> Lines(string file)
