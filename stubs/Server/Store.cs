@@ -16,6 +16,16 @@ namespace StandInServer
         public string CurrentIP = "";
     }
 
+    /// <summary>One change of an account's coins.</summary>
+    public class CoinRecord
+    {
+        public long CustomerID;
+        public DateTime Time;
+        public decimal Amount;
+        public decimal Balance;
+        public string Reason;
+    }
+
     /// <summary>What the server knows, read from the data folder at start and kept in memory.</summary>
     public static partial class Store
     {
@@ -24,6 +34,7 @@ namespace StandInServer
         public static string Host;
         public static string Version = "1.0.0.0";
         public static List<Account> Accounts = new List<Account>();
+        public static List<CoinRecord> CoinRecords = new List<CoinRecord>();
         private static long lastLoginID = 0;
 
         /// <summary>
@@ -68,6 +79,13 @@ namespace StandInServer
                     yield return line.Split('|');
                 }
             }
+        }
+
+        /// <summary>Adds the amount (negative to take) to the account's coins and records the change.</summary>
+        public static void ChangeBalance(Account a, decimal amount, string reason)
+        {
+            a.Balance += amount;
+            CoinRecords.Add(new CoinRecord { CustomerID = a.CustomerID, Time = DateTime.Now, Amount = amount, Balance = a.Balance, Reason = reason });
         }
 
         public static long NewLoginID()
