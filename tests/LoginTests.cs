@@ -1,5 +1,9 @@
+using System;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using LoginTORBETRO;
+using LoginTORBETRO.BLL;
 using LoginTORBETRO.Lib;
 using Xunit;
 
@@ -7,16 +11,87 @@ namespace Tests
 {
     public class LoginTests
     {
+        private static Login ShownLogin()
+        {
+            StandIn.Start();
+            Login login = new Login();
+            LoginTORBETRO.Program.WinLogin = login;
+            login.Show();
+            Assert.True(Dialogs.WaitFor(() => login.mostSpeedIndex >= 0));
+            return login;
+        }
+
         [Fact]
         public void ShownFetchesAndDecryptsTheServerList()
         {
-            StandIn.Start();
-            using (Login login = new Login())
+            using (Login login = ShownLogin())
             {
-                LoginTORBETRO.Program.WinLogin = login;
-                login.Show();
-                Assert.True(Dialogs.WaitFor(() => login.mostSpeedIndex >= 0));
                 Assert.Equal(new[] { StandIn.Host }, login.server);
+            }
+        }
+
+        [Fact]
+        public void GoodLoginStartsUIWithTheEncryptedHandOver()
+        {
+            StandIn.Kill("UI.exe");
+            using (Login login = ShownLogin())
+            {
+                login.loginName = "10000";
+                login.password = "123456";
+                Thread go = new Thread(new BLLLogin().Go) { IsBackground = true };
+                go.Start();
+                try
+                {
+                    Assert.True(Dialogs.WaitFor(() => StandIn.Processes("UI.exe").Count > 0));
+                    string[] args = StandIn.Processes("UI.exe").Values.First();
+                    string[] handOver = new PasswordHelper().Decrypt(args[args.Length - 1]).Split('|');
+                    Assert.Equal("1", handOver[0]);
+                    Assert.Equal(new[] { "10000", "123456", login.Text, StandIn.Host }, handOver.Skip(2).ToArray());
+                }
+                finally
+                {
+                    go.Abort();
+                    StandIn.Kill("UI.exe");
+                }
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordShowsItsMessageAndStartsNothing()
+        {
+            StandIn.Kill("UI.exe");
+            using (Login login = ShownLogin())
+            using (Dialogs dialogs = new Dialogs())
+            {
+                login.loginName = "10000";
+                login.password = "wrong";
+                // After its message BLLLogin resets the page's button, which has no engine here.
+                Assert.ThrowsAny<Exception>(() => new BLLLogin().Go());
+                Assert.True(dialogs.Saw("用户名或密码错误"));
+                Thread.Sleep(1000);
+                Assert.Empty(StandIn.Processes("UI.exe"));
+            }
+        }
+
+        [Fact]
+        public void UpdateCheckStartsTheUpdaterOnlyForANewerVersion()
+        {
+            using (Login login = ShownLogin())
+            using (Dialogs dialogs = new Dialogs())
+            {
+                Assert.False(Login.checkUpdateLoad());
+                Assert.Empty(dialogs.Texts);
+                StandInServer.Store.Version = "99.0.0.0";
+                try
+                {
+                    // The updater is not part of this project: starting it fails with a message.
+                    Assert.False(Login.checkUpdateLoad());
+                    Assert.NotEmpty(dialogs.Texts);
+                }
+                finally
+                {
+                    StandInServer.Store.Version = "1.0.0.0";
+                }
             }
         }
     }

@@ -10,6 +10,9 @@ using LoginTORBETRO.Lib;
 using UI.BLL;
 using UI.Lib;
 
+// Windows Forms under Mono wants one thread at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     /// <summary>
@@ -42,6 +45,56 @@ namespace Tests
             LoginTORBETRO.Properties.Settings.Default["ConfigAddress"] = Host + "ip.html";
         }
 
+        /// <summary>Opens UI's main window for a logged-in account, as UI's Program does.</summary>
+        public static UI.Main OpenMain()
+        {
+            LogIn();
+            UI.Main main = new UI.Main();
+            UI.FormPool.Main = main;
+            main.Show();
+            Dialogs.WaitFor(() => main.tabControl1.TabPages.Count == 4);
+            return main;
+        }
+
+        /// <summary>The IDs of this machine's processes whose command line holds the text, and their arguments.</summary>
+        public static Dictionary<int, string[]> Processes(string text)
+        {
+            Dictionary<int, string[]> found = new Dictionary<int, string[]>();
+            foreach (string folder in Directory.GetDirectories("/proc"))
+            {
+                int id;
+                if (int.TryParse(Path.GetFileName(folder), out id) && id != System.Diagnostics.Process.GetCurrentProcess().Id)
+                {
+                    try
+                    {
+                        string line = File.ReadAllText(folder + "/cmdline");
+                        if (line.Contains(text))
+                        {
+                            found[id] = line.TrimEnd('\0').Split('\0');
+                        }
+                    }
+                    catch (IOException)
+                    {
+                    }
+                }
+            }
+            return found;
+        }
+
+        public static void Kill(string text)
+        {
+            foreach (int id in Processes(text).Keys)
+            {
+                try
+                {
+                    System.Diagnostics.Process.GetProcessById(id).Kill();
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
         /// <summary>Logs in as the program does and fills UI's session from the reply; a fresh database file.</summary>
         public static void LogIn(string qq = "10000", string password = "123456")
         {
@@ -54,6 +107,19 @@ namespace Tests
             BLLGetServer.Servers.Clear();
             BLLGetServer.Servers.Add(new UI.Mod.Server { Host = Host, CanUser = true });
             SQLiteDBHelper.DbFile = Path.Combine(Path.GetTempPath(), "ui-test-" + Guid.NewGuid().ToString("N") + ".db");
+        }
+    }
+
+    /// <summary>Runs a private or public handler of a form, as its control would.</summary>
+    public static class Handler
+    {
+        public static object Call(object target, string name, params object[] args)
+        {
+            if (args.Length == 0)
+            {
+                args = new object[] { null, EventArgs.Empty };
+            }
+            return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
         }
     }
 
