@@ -506,9 +506,8 @@ namespace UI
         }
 
         /// <summary>
-        /// Does nothing when id equals MySession.LoginID. Because Application.Exit returns to the
-        /// caller, an id of 0 shows the offline message and then also the second message, while any
-        /// other mismatching id shows only the second message.
+        /// Does nothing when id equals MySession.LoginID. An id of 0 shows the offline message, any
+        /// other mismatching id the logged-in-elsewhere message; either then exits.
         /// </summary>
         public void ShowMessageBox(long id)
         {
@@ -518,6 +517,7 @@ namespace UI
                 {
                     MessageBox.Show("您的账号已经离线，请重新登录");
                     Application.Exit();
+                    return;
                 }
                 if (id != MySession.LoginID)
                 {

@@ -1,0 +1,203 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using StandInServer;
+using UI;
+using UI.Lib;
+using Xunit;
+
+namespace Tests
+{
+    // Run after the parallel tests, one at a time: they change the shared session, and
+    // Application.Exit (ShowMessageBox) reaches every open form.
+    [CollectionDefinition("Account", DisableParallelization = true)]
+    public class AccountCollection
+    {
+    }
+
+    [Collection("Account")]
+    public class AccountTests
+    {
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        /// <summary>
+        /// Shown before the code under test: its closing by Application.Exit is cancelled, so Exit
+        /// closes nothing and posts no quit message, and the test sees that Exit was called.
+        /// </summary>
+        private class ExitGuard : Form
+        {
+            public bool ExitCalled;
+
+            public ExitGuard()
+            {
+                ShowInTaskbar = false;
+                FormClosing += (s, e) =>
+                {
+                    if (e.CloseReason == CloseReason.ApplicationExitCall)
+                    {
+                        ExitCalled = true;
+                        e.Cancel = true;
+                    }
+                };
+                Show();
+            }
+        }
+
+        /// <summary>The tests' own account, logged in with its current password.</summary>
+        private static Account LogIn()
+        {
+            StandIn.Start();
+            Account a = Store.Accounts.Find(x => x.QQNumber == "10005");
+            StandIn.LogIn(a.QQNumber, a.Password);
+            return a;
+        }
+
+        /// <summary>A Main as Program makes it, with its handle for the workers' Invoke (Main_Load not run).</summary>
+        private static Main NewMain()
+        {
+            FormPool.Main = new Main();
+            IntPtr handle = FormPool.Main.Handle;
+            return FormPool.Main;
+        }
+
+        private static void Click(object form, string handler)
+        {
+            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        private static T Get<T>(object form, string field)
+        {
+            return (T)form.GetType().GetField(field, Any).GetValue(form);
+        }
+
+        private static string LogInReply(string password)
+        {
+            return LoginTORBETRO.Lib.Http.Post(StandIn.Host + "ashxs/Login.ashx", "key=torbetro&QQNumber=10005&LoginPassword=" + password);
+        }
+
+        [Fact]
+        public void RefreshShowsTheAccountThenEndsTheProgramAfterALoginElsewhere()
+        {
+            Account a = LogIn();
+            using (ExitGuard guard = new ExitGuard())
+            using (Main main = NewMain())
+            using (Dialogs d = new Dialogs())
+            {
+                Click(main, "tsmiRefurbish_Click");
+                Assert.True(Dialogs.WaitFor(() => main.lblCurrentIP.Text.Length > 0));
+                Assert.Equal("刀币:" + (int)a.Balance + "  上次登录:" + a.LastIP, main.lblLastIP.Text);
+                Assert.Equal("本次登录:127.0.0.1", main.lblCurrentIP.Text);
+                Assert.Empty(d.Texts);
+                Assert.False(guard.ExitCalled);
+
+                LogInReply(a.Password);
+                Click(main, "tsmiRefurbish_Click");
+                Assert.True(Dialogs.WaitFor(() => guard.ExitCalled));
+                Assert.Equal(new[] { "您的账号已经在其他地方登陆" }, d.Texts);
+            }
+        }
+
+        [Fact]
+        public void ShowMessageBoxKeepsTheSameLoginAndEndsOfflineWithItsOwnMessageOnly()
+        {
+            MySession.LoginID = 7;
+            using (ExitGuard guard = new ExitGuard())
+            using (Main main = NewMain())
+            using (Dialogs d = new Dialogs())
+            {
+                main.ShowMessageBox(7);
+                Assert.Empty(d.Texts);
+                Assert.False(guard.ExitCalled);
+                main.ShowMessageBox(0);
+                Assert.Equal(new[] { "您的账号已经离线，请重新登录" }, d.Texts);
+                Assert.True(guard.ExitCalled);
+            }
+        }
+
+        [Fact]
+        public void ChangePasswordChecksTheFieldsAndThenOnlyTheNewPasswordLogsIn()
+        {
+            Account a = LogIn();
+            string old = a.Password, changed = a.Password + "n";
+            using (Dialogs d = new Dialogs())
+            using (ChangePassword form = new ChangePassword())
+            {
+                Get<TextBox>(form, "txtNewPassword").Text = changed;
+                Get<TextBox>(form, "txtNewPassword2").Text = changed + "x";
+                Click(form, "btnOK_Click");
+                Get<TextBox>(form, "txtOldPassword").Text = "wrong";
+                Click(form, "btnOK_Click");
+                Get<TextBox>(form, "txtNewPassword2").Text = changed;
+                Click(form, "btnOK_Click");
+                Get<TextBox>(form, "txtOldPassword").Text = old;
+                Click(form, "btnOK_Click");
+                Assert.Equal(new[] { "密码不能为空", "两次输入的新密码不一致", "原密码错误", "修改密码成功" }, d.Texts);
+                Assert.Equal(changed, MySession.LoginPassword);
+                Assert.Equal("0", LogInReply(old));
+                Assert.NotEqual("0", LogInReply(changed));
+            }
+        }
+
+        [Fact]
+        public void AwardIsGrantedOnceADayAndTheMenuItemComesBack()
+        {
+            Account a = LogIn();
+            decimal before = a.Balance;
+            using (Main main = NewMain())
+            using (Dialogs d = new Dialogs())
+            {
+                Click(main, "tsmiGetTaskValue_Click");
+                Assert.False(main.tsmiGetTaskValue.Enabled);
+                Assert.True(Dialogs.WaitFor(() => main.tsmiGetTaskValue.Enabled));
+                Assert.True(d.Saw("领取成功，获得" + Handlers.AwardAmount + "刀币"));
+                Assert.Equal(before + Handlers.AwardAmount, a.Balance);
+
+                Click(main, "tsmiGetTaskValue_Click");
+                Assert.True(Dialogs.WaitFor(() => main.tsmiGetTaskValue.Enabled));
+                Assert.True(d.Saw("今天已经领取过奖励"));
+                Assert.Equal(before + Handlers.AwardAmount, a.Balance);
+            }
+        }
+
+        [Fact]
+        public void CoinDetailsListTheChangesOfTheChosenDays()
+        {
+            Account a = LogIn();
+            Store.ChangeBalance(a, -30, "发布任务");
+            Store.CoinRecords.Add(new CoinRecord { CustomerID = a.CustomerID, Time = DateTime.Now.AddDays(-3), Amount = 12, Balance = 1, Reason = "删除任务退回" });
+            using (MoneyManager form = new MoneyManager())
+            {
+                form.Show();
+                ListView list = Get<ListView>(form, "listView1");
+                Button search = Get<Button>(form, "btn_SelectMoney");
+                Click(form, "lbl_SelectMoney_Today_Click");
+                Assert.True(Dialogs.WaitFor(() => search.Enabled));
+                ListViewItem first = list.Items[0];
+                Assert.Equal(new[] { "-30", a.Balance.ToString(), "发布任务" }, new[] { first.SubItems[1].Text, first.SubItems[2].Text, first.SubItems[3].Text });
+                Assert.Null(list.FindItemWithText("删除任务退回", true, 0));
+
+                Click(form, "lbl_SelectMoney_Oneweek_Click");
+                Assert.True(Dialogs.WaitFor(() => search.Enabled));
+                Assert.NotNull(list.FindItemWithText("删除任务退回", true, 0));
+            }
+        }
+
+        /// <summary>Under Mono the page never loads (no browser engine, Url stays null): the tab opens and the page answers.</summary>
+        [Fact]
+        public void RechargeTabOpensAndTheServersPageTakesNoCoins()
+        {
+            Account a = LogIn();
+            decimal before = a.Balance;
+            using (Main main = NewMain())
+            {
+                Click(main, "tsmiDaoBiChongZhi_Click");
+                Assert.IsType<WinRecharge>(main.tabControl1.TabPages[main.tabControl1.TabPages.Count - 1].Controls[0]);
+                string page = UI.BLL.BLLGetServer.Get().Host + "chongzhi.aspx";
+                Assert.Contains("id=\"txtLoginPassword\"", LoginTORBETRO.Lib.Http.Get(page));
+                string answer = LoginTORBETRO.Lib.Http.Post(page, "txtCustomerID=" + a.CustomerID + "&txtQQNumber=10005&txtLoginPassword=" + a.Password + "&txtMoney=100");
+                Assert.Contains("支付未完成", answer);
+                Assert.Equal(before, a.Balance);
+            }
+        }
+    }
+}
