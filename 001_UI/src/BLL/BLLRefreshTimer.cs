@@ -41,6 +41,10 @@ namespace UI.BLL
             {
                 FormPool.Main.lblLastIP.Text = "刀币:" + (int)decimal.Parse(arr[1]) + "  上次登录:" + arr[2];
                 FormPool.Main.lblCurrentIP.Text = "本次登录:" + arr[3];
+                // Under Mono the window's first control stays stacked under the tab control until
+                // it is restacked.
+                FormPool.Main.lblCurrentIP.SendToBack();
+                FormPool.Main.lblCurrentIP.BringToFront();
             }
             FormPool.Main.ShowMessageBox(long.Parse(arr[0]));
         }
