@@ -54,6 +54,12 @@ namespace Tests
             BLLGetServer.Servers.Clear();
             BLLGetServer.Servers.Add(new UI.Mod.Server { Host = Host, CanUser = true });
             SQLiteDBHelper.DbFile = Path.Combine(Path.GetTempPath(), "ui-test-" + Guid.NewGuid().ToString("N") + ".db");
+            // Made here from the schema in the test folder: SQLiteDBHelper looks for it beside the test host.
+            using (var db = new System.Data.SQLite.SQLiteConnection("Data Source=" + SQLiteDBHelper.DbFile))
+            {
+                db.Open();
+                new System.Data.SQLite.SQLiteCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")), db).ExecuteNonQuery();
+            }
         }
     }
 

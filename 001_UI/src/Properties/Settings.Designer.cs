@@ -16,5 +16,14 @@ namespace UI.Properties
                 return defaultInstance;
             }
         }
+
+        [ApplicationScopedSetting, DefaultSettingValue("8600")]
+        public int ScannerPort
+        {
+            get
+            {
+                return (int) this["ScannerPort"];
+            }
+        }
     }
 }
