@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -31,18 +32,21 @@ namespace Tests
         }
 
         [Fact]
-        public void GoodLoginStartsUIWithTheEncryptedHandOver()
+        public void GoodLoginStartsUIWithTheEncryptedHandOverThenEnds()
         {
             StandIn.Kill("UI.exe");
+            // Mono names other Mono processes after its own binary, so a native process named UI
+            // stands in for the running UI that BLLLogin waits for.
+            string fakeUI = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "UI");
+            System.IO.File.Copy("/bin/sleep", fakeUI, true);
+            Process running = Process.Start(fakeUI, "60");
             using (Login login = ShownLogin())
             {
                 login.loginName = "10000";
                 login.password = "123456";
-                Thread go = new Thread(new BLLLogin().Go) { IsBackground = true };
-                go.Start();
                 try
                 {
-                    Assert.True(Dialogs.WaitFor(() => StandIn.Processes("UI.exe").Count > 0));
+                    new BLLLogin().Go();
                     string[] args = StandIn.Processes("UI.exe").Values.First();
                     string[] handOver = new PasswordHelper().Decrypt(args[args.Length - 1]).Split('|');
                     Assert.Equal("1", handOver[0]);
@@ -50,7 +54,7 @@ namespace Tests
                 }
                 finally
                 {
-                    go.Abort();
+                    running.Kill();
                     StandIn.Kill("UI.exe");
                 }
             }
