@@ -93,7 +93,7 @@ namespace StandInServer
             int amount, interval;
             decimal price;
             if (a == null || r["Keyword"] == "" || r["WangWang"] == "" || !int.TryParse(r["Amount"], out amount) || amount < 1
-                || !int.TryParse(r["Interval"], out interval) || !decimal.TryParse(r["Price"], NumberStyles.Number, CultureInfo.InvariantCulture, out price) || price < 0)
+                || !int.TryParse(r["Interval"], out interval) || !decimal.TryParse(r["Price"], out price) || price < 0)
             {
                 return "0";
             }
