@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -9,6 +10,9 @@ using System.Windows.Forms;
 using LoginTORBETRO.Lib;
 using UI.BLL;
 using UI.Lib;
+
+// UI tests share the program's static state (session, servers, windows) and this one server.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
@@ -54,6 +58,12 @@ namespace Tests
             BLLGetServer.Servers.Clear();
             BLLGetServer.Servers.Add(new UI.Mod.Server { Host = Host, CanUser = true });
             SQLiteDBHelper.DbFile = Path.Combine(Path.GetTempPath(), "ui-test-" + Guid.NewGuid().ToString("N") + ".db");
+            // Made here from bin's schema.sql: SQLiteDBHelper looks beside the test host instead.
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + SQLiteDBHelper.DbFile))
+            {
+                connection.Open();
+                new SQLiteCommand(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")), connection).ExecuteNonQuery();
+            }
         }
     }
 

@@ -533,7 +533,7 @@ namespace UI
         /// </summary>
         private void tabControl1_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 219 && e.Shift && e.Alt)
+            if ((int)e.KeyCode == 219 && e.Shift && e.Alt)
             {
                 new BLLVersion().InitialLocalVersion();
             }
