@@ -14,12 +14,15 @@ namespace Tests
     [Collection("UI")]
     public class TaskTests : IDisposable
     {
+        private readonly Main main;
         private readonly TaskManage tm;
         private readonly PublishTask pt;
 
         public TaskTests()
         {
-            StandIn.LogIn();
+            // BLLRefreshTimer reports to the main window; the two tabs stand on their own here, so
+            // that both are shown at once.
+            main = StandIn.OpenMain();
             FormPool.PublishTaskForm = pt = new PublishTask();
             FormPool.TaskManage = tm = new TaskManage();
             pt.Show();
@@ -30,6 +33,8 @@ namespace Tests
         {
             tm.Dispose();
             pt.Dispose();
+            main.Close();
+            main.Dispose();
         }
 
         private static object Call(object o, string name, params object[] args)
