@@ -20,29 +20,6 @@ namespace Tests
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-        /// <summary>
-        /// Shown before the code under test: its closing by Application.Exit is cancelled, so Exit
-        /// closes nothing and posts no quit message, and the test sees that Exit was called.
-        /// </summary>
-        private class ExitGuard : Form
-        {
-            public bool ExitCalled;
-
-            public ExitGuard()
-            {
-                ShowInTaskbar = false;
-                FormClosing += (s, e) =>
-                {
-                    if (e.CloseReason == CloseReason.ApplicationExitCall)
-                    {
-                        ExitCalled = true;
-                        e.Cancel = true;
-                    }
-                };
-                Show();
-            }
-        }
-
         /// <summary>The tests' own account, logged in with its current password.</summary>
         private static Account LogIn()
         {

@@ -40,6 +40,7 @@ namespace Tests
             string fakeUI = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "UI");
             System.IO.File.Copy("/bin/sleep", fakeUI, true);
             Process running = Process.Start(fakeUI, "60");
+            using (ExitGuard guard = new ExitGuard())
             using (Login login = ShownLogin())
             {
                 login.loginName = "10000";
@@ -51,6 +52,7 @@ namespace Tests
                     string[] handOver = new PasswordHelper().Decrypt(args[args.Length - 1]).Split('|');
                     Assert.Equal("1", handOver[0]);
                     Assert.Equal(new[] { "10000", "123456", login.Text, StandIn.Host }, handOver.Skip(2).ToArray());
+                    Assert.True(guard.ExitCalled);
                 }
                 finally
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -110,6 +111,29 @@ namespace Tests
         }
     }
 
+    /// <summary>
+    /// Shown before the code under test: its closing by Application.Exit is cancelled, so Exit
+    /// closes nothing and posts no quit message, and the test sees that Exit was called.
+    /// </summary>
+    public class ExitGuard : Form
+    {
+        public bool ExitCalled;
+
+        public ExitGuard()
+        {
+            ShowInTaskbar = false;
+            FormClosing += (s, e) =>
+            {
+                if (e.CloseReason == CloseReason.ApplicationExitCall)
+                {
+                    ExitCalled = true;
+                    e.Cancel = true;
+                }
+            };
+            Show();
+        }
+    }
+
     /// <summary>Runs a private or public handler of a form, as its control would.</summary>
     public static class Handler
     {
@@ -163,7 +187,7 @@ namespace Tests
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 lock (Texts)
                 {
-                    Texts.Add(text != null ? (string)text.GetValue(form) : form.Text);
+                    Texts.Add(text != null ? (string)text.GetValue(form) : form.Text + "\n" + string.Join("\n", form.Controls.Cast<Control>().Select(c => c.Text)));
                 }
                 form.BeginInvoke(new MethodInvoker(() => { form.DialogResult = Answer; form.Close(); }));
             }

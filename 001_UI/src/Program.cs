@@ -46,6 +46,8 @@ namespace UI
             FormPool.Main = new Main();
             FormPool.Main.Text = session[4];
             Application.Run(FormPool.Main);
+            // Under Mono the tray icon's finalizer keeps the process from ending on its own.
+            Environment.Exit(0);
         }
     }
 }

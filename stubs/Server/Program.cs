@@ -23,6 +23,7 @@ namespace StandInServer
     /// <summary>One request: its form fields (query string and posted body) and the caller's address.</summary>
     public class Request
     {
+        public string Path;
         public Dictionary<string, string> Form = new Dictionary<string, string>();
         public string RemoteIP;
         /// <summary>Set by a handler that answers something other than utf-8 text.</summary>
@@ -40,6 +41,8 @@ namespace StandInServer
 
     public static class Program
     {
+        /// <summary>Every request answered, in order.</summary>
+        public static readonly List<Request> Log = new List<Request>();
         private static readonly Dictionary<string, MethodInfo> routes = new Dictionary<string, MethodInfo>(StringComparer.OrdinalIgnoreCase);
 
         public static void Main(string[] args)
@@ -86,7 +89,7 @@ namespace StandInServer
 
         private static void Answer(HttpListenerContext context)
         {
-            Request request = new Request { RemoteIP = context.Request.RemoteEndPoint.Address.ToString() };
+            Request request = new Request { Path = context.Request.Url.AbsolutePath.TrimStart('/'), RemoteIP = context.Request.RemoteEndPoint.Address.ToString() };
             Read(request, context.Request.Url.Query.TrimStart('?'));
             if (context.Request.HasEntityBody)
             {
@@ -97,11 +100,15 @@ namespace StandInServer
             }
             MethodInfo handler;
             object body = null;
-            if (routes.TryGetValue(context.Request.Url.AbsolutePath.TrimStart('/'), out handler))
+            if (routes.TryGetValue(request.Path, out handler))
             {
                 lock (routes)
                 {
                     body = handler.Invoke(null, new object[] { request });
+                }
+                lock (Log)
+                {
+                    Log.Add(request);
                 }
             }
             else
