@@ -167,8 +167,11 @@ namespace Tests
                 Search();
                 Row(a).Checked = true;
                 Row(b).Checked = true;
+                // The batch changes the list from its worker thread: no painting meanwhile.
+                tm.lvNF.BeginUpdate();
                 Call(tm, "tsmiDeleteSelected_Click", null, EventArgs.Empty);
                 Assert.True(Dialogs.WaitFor(() => d.Saw("完成批量删除")));
+                tm.lvNF.EndUpdate();
                 Assert.Null(Row(a));
                 Assert.Null(Row(b));
                 string log = File.ReadAllText(Application.StartupPath + "/delete_task/" + DateTime.Now.ToString("yyyyMMdd") + ".txt");
@@ -223,8 +226,10 @@ namespace Tests
                 decimal before = Coins();
                 Row(a).Checked = true;
                 Row(b).Checked = true;
+                tm.lvNF.BeginUpdate();
                 Call(tm, "tsmiRePublishSelected_Click", null, EventArgs.Empty);
                 Assert.True(Dialogs.WaitFor(() => d.Saw("完成批量发布"), 20));
+                tm.lvNF.EndUpdate();
                 Assert.Equal(2, Store.TaskConfigs.FindAll(c => c.Keyword == "u5a").Count);
                 Assert.Equal(2, Store.TaskConfigs.FindAll(c => c.Keyword == "u5b").Count);
                 Assert.Equal(before - 4, Coins());

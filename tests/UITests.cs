@@ -78,7 +78,7 @@ namespace Tests
             Assert.Equal("关闭软件", list.Items[0].SubItems[1].Text);
             Handler.Call(log, "lbl_SelectMoney_Today_Click");
             Assert.True(Dialogs.WaitFor(() => Field<Button>(log, "btn_SelectLog").Enabled));
-            Assert.Equal(1, list.Items.Count);
+            Assert.Single(list.Items);
             next.Close();
         }
 
@@ -125,7 +125,7 @@ namespace Tests
                 Assert.Equal("pw2", list.Items[0].SubItems[2].Text);
 
                 Handler.Call(wang, "tsmi_DeleteWangAccount_Click");
-                Assert.Equal(0, list.Items.Count);
+                Assert.Empty(list.Items);
                 main.tsmiWangWangGuanLi_Click(null, null);
                 Assert.Null(Tab(main, "旺旺管理"));
             }
