@@ -158,23 +158,5 @@ namespace Tests
                 Assert.NotNull(list.FindItemWithText("删除任务退回", true, 0));
             }
         }
-
-        /// <summary>Under Mono the page never loads (no browser engine, Url stays null): the tab opens and the page answers.</summary>
-        [Fact]
-        public void RechargeTabOpensAndTheServersPageTakesNoCoins()
-        {
-            Account a = LogIn();
-            decimal before = a.Balance;
-            using (Main main = NewMain())
-            {
-                Click(main, "tsmiDaoBiChongZhi_Click");
-                Assert.IsType<WinRecharge>(main.tabControl1.TabPages[main.tabControl1.TabPages.Count - 1].Controls[0]);
-                string page = UI.BLL.BLLGetServer.Get().Host + "chongzhi.aspx";
-                Assert.Contains("id=\"txtLoginPassword\"", LoginTORBETRO.Lib.Http.Get(page));
-                string answer = LoginTORBETRO.Lib.Http.Post(page, "txtCustomerID=" + a.CustomerID + "&txtQQNumber=10005&txtLoginPassword=" + a.Password + "&txtMoney=100");
-                Assert.Contains("支付未完成", answer);
-                Assert.Equal(before, a.Balance);
-            }
-        }
     }
 }

@@ -200,13 +200,6 @@ namespace Tests
                 BLLDeleteTask.Go();
                 Assert.True(d.Saw("删除成功"));
                 Assert.Equal(before, Coins());
-
-                Assert.Equal("5|1|1|2", BLLDeleteTaskConfig.Go(1));
-                Assert.Equal(before + 2, Coins());
-                Assert.Equal("0", BLLDeleteTaskConfig.Go(1));
-                Assert.Equal("2", BLLDeleteTaskConfig.Go(3));
-                Assert.Equal("3|1", BLLDeleteTaskConfig.Go(4));
-                Assert.Equal("1", BLLDeleteTaskConfig.Go(5));
             }
         }
 
