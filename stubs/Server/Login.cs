@@ -1,3 +1,5 @@
+// Stand-in for the server's login part: the server list, the login page, the login handler and the
+// published program version.
 using LoginTORBETRO.Lib;
 
 namespace StandInServer

@@ -1,3 +1,5 @@
+// Stand-in for the server's store: the accounts and coin changes that its handlers share, read from
+// the data folder at start and kept in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
