@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Windows.Forms;
 using StandInServer;
 using UI;
@@ -18,8 +17,6 @@ namespace Tests
     [Collection("Account")]
     public class AccountTests
     {
-        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
         /// <summary>The tests' own account, logged in with its current password.</summary>
         private static Account LogIn()
         {
@@ -37,16 +34,6 @@ namespace Tests
             return FormPool.Main;
         }
 
-        private static void Click(object form, string handler)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { null, EventArgs.Empty });
-        }
-
-        private static T Get<T>(object form, string field)
-        {
-            return (T)form.GetType().GetField(field, Any).GetValue(form);
-        }
-
         private static string LogInReply(string password)
         {
             return LoginTORBETRO.Lib.Http.Post(StandIn.Host + "ashxs/Login.ashx", "key=torbetro&QQNumber=10005&LoginPassword=" + password);
@@ -60,7 +47,7 @@ namespace Tests
             using (Main main = NewMain())
             using (Dialogs d = new Dialogs())
             {
-                Click(main, "tsmiRefurbish_Click");
+                Handler.Call(main, "tsmiRefurbish_Click");
                 Assert.True(Dialogs.WaitFor(() => main.lblCurrentIP.Text.Length > 0));
                 Assert.Equal("刀币:" + (int)a.Balance + "  上次登录:" + a.LastIP, main.lblLastIP.Text);
                 Assert.Equal("本次登录:127.0.0.1", main.lblCurrentIP.Text);
@@ -68,7 +55,7 @@ namespace Tests
                 Assert.False(guard.ExitCalled);
 
                 LogInReply(a.Password);
-                Click(main, "tsmiRefurbish_Click");
+                Handler.Call(main, "tsmiRefurbish_Click");
                 Assert.True(Dialogs.WaitFor(() => guard.ExitCalled));
                 Assert.Equal(new[] { "您的账号已经在其他地方登陆" }, d.Texts);
             }
@@ -99,15 +86,15 @@ namespace Tests
             using (Dialogs d = new Dialogs())
             using (ChangePassword form = new ChangePassword())
             {
-                Get<TextBox>(form, "txtNewPassword").Text = changed;
-                Get<TextBox>(form, "txtNewPassword2").Text = changed + "x";
-                Click(form, "btnOK_Click");
-                Get<TextBox>(form, "txtOldPassword").Text = "wrong";
-                Click(form, "btnOK_Click");
-                Get<TextBox>(form, "txtNewPassword2").Text = changed;
-                Click(form, "btnOK_Click");
-                Get<TextBox>(form, "txtOldPassword").Text = old;
-                Click(form, "btnOK_Click");
+                Handler.Field<TextBox>(form, "txtNewPassword").Text = changed;
+                Handler.Field<TextBox>(form, "txtNewPassword2").Text = changed + "x";
+                Handler.Call(form, "btnOK_Click");
+                Handler.Field<TextBox>(form, "txtOldPassword").Text = "wrong";
+                Handler.Call(form, "btnOK_Click");
+                Handler.Field<TextBox>(form, "txtNewPassword2").Text = changed;
+                Handler.Call(form, "btnOK_Click");
+                Handler.Field<TextBox>(form, "txtOldPassword").Text = old;
+                Handler.Call(form, "btnOK_Click");
                 Assert.Equal(new[] { "密码不能为空", "两次输入的新密码不一致", "原密码错误", "修改密码成功" }, d.Texts);
                 Assert.Equal(changed, MySession.LoginPassword);
                 Assert.Equal("0", LogInReply(old));
@@ -123,13 +110,13 @@ namespace Tests
             using (Main main = NewMain())
             using (Dialogs d = new Dialogs())
             {
-                Click(main, "tsmiGetTaskValue_Click");
+                Handler.Call(main, "tsmiGetTaskValue_Click");
                 Assert.False(main.tsmiGetTaskValue.Enabled);
                 Assert.True(Dialogs.WaitFor(() => main.tsmiGetTaskValue.Enabled));
                 Assert.True(d.Saw("领取成功，获得" + Handlers.AwardAmount + "刀币"));
                 Assert.Equal(before + Handlers.AwardAmount, a.Balance);
 
-                Click(main, "tsmiGetTaskValue_Click");
+                Handler.Call(main, "tsmiGetTaskValue_Click");
                 Assert.True(Dialogs.WaitFor(() => main.tsmiGetTaskValue.Enabled));
                 Assert.True(d.Saw("今天已经领取过奖励"));
                 Assert.Equal(before + Handlers.AwardAmount, a.Balance);
@@ -145,15 +132,15 @@ namespace Tests
             using (MoneyManager form = new MoneyManager())
             {
                 form.Show();
-                ListView list = Get<ListView>(form, "listView1");
-                Button search = Get<Button>(form, "btn_SelectMoney");
-                Click(form, "lbl_SelectMoney_Today_Click");
+                ListView list = Handler.Field<ListView>(form, "listView1");
+                Button search = Handler.Field<Button>(form, "btn_SelectMoney");
+                Handler.Call(form, "lbl_SelectMoney_Today_Click");
                 Assert.True(Dialogs.WaitFor(() => search.Enabled));
                 ListViewItem first = list.Items[0];
                 Assert.Equal(new[] { "-30", a.Balance.ToString(), "发布任务" }, new[] { first.SubItems[1].Text, first.SubItems[2].Text, first.SubItems[3].Text });
                 Assert.Null(list.FindItemWithText("删除任务退回", true, 0));
 
-                Click(form, "lbl_SelectMoney_Oneweek_Click");
+                Handler.Call(form, "lbl_SelectMoney_Oneweek_Click");
                 Assert.True(Dialogs.WaitFor(() => search.Enabled));
                 Assert.NotNull(list.FindItemWithText("删除任务退回", true, 0));
             }

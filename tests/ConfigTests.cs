@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using UI;
 using UI.BLL;
@@ -22,17 +21,12 @@ namespace Tests
             }
         }
 
-        private static void Click(Main main, string handler, object e)
-        {
-            typeof(Main).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { main, e });
-        }
-
         /// <summary>Clicks 更新配置 and returns the message it shows.</summary>
         private static string UpdateConfig(Main main)
         {
             using (Dialogs d = new Dialogs())
             {
-                Click(main, "tsmiUpdateConfigFile_Click", EventArgs.Empty);
+                Handler.Call(main, "tsmiUpdateConfigFile_Click", main, EventArgs.Empty);
                 return string.Join("\n", d.Texts);
             }
         }
@@ -101,7 +95,7 @@ namespace Tests
             {
                 Assert.Contains("更新配置文件成功", UpdateConfig(main));
                 MarkLocalFiles();
-                Click(main, "tabControl1_KeyDown", new KeyEventArgs(Keys.OemOpenBrackets | Keys.Shift | Keys.Alt));
+                Handler.Call(main, "tabControl1_KeyDown", main, new KeyEventArgs(Keys.OemOpenBrackets | Keys.Shift | Keys.Alt));
                 Assert.Equal("|||||", ConfigFileVersion.GetConfigFileVersion());
                 Assert.Contains("更新配置文件成功", UpdateConfig(main));
                 foreach (string name in ConfigFile.Names)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -16,26 +15,16 @@ namespace Tests
     /// <summary>Main's desktop jobs: cleaner choice, browsing view, start with the system.</summary>
     public class DesktopTests
     {
-        private static object Call(Main main, string handler, EventArgs e = null)
-        {
-            return typeof(Main).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, new object[] { null, e ?? EventArgs.Empty });
-        }
-
-        private static ToolStripMenuItem Item(Main main, string name)
-        {
-            return (ToolStripMenuItem)typeof(Main).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-        }
-
         [Fact]
         public void CleanerChoiceSurvivesANewLoad()
         {
             using (Main main = new Main())
             try
             {
-                ToolStripMenuItem item = Item(main, "CCleanerToolStripMenuItem");
+                ToolStripMenuItem item = Handler.Field<ToolStripMenuItem>(main, "CCleanerToolStripMenuItem");
                 foreach (bool expected in new[] { true, false })
                 {
-                    Call(main, "CCleanerToolStripMenuItem_Click");
+                    Handler.Call(main, "CCleanerToolStripMenuItem_Click");
                     Assert.Equal(expected, item.Checked);
                     BLLCCleanerHelper.IsUseCc = !expected;
                     BLLCCleanerHelper.Load();
@@ -81,16 +70,16 @@ namespace Tests
             }) { IsBackground = true }.Start();
             using (Main main = new Main())
             {
-                Call(main, "tsmiBrowseView_Click");
+                Handler.Call(main, "tsmiBrowseView_Click");
                 Assert.Equal("隐藏浏览界面", main.tsmiLookScanner.Text);
-                Call(main, "tsmiBrowseView_Click");
+                Handler.Call(main, "tsmiBrowseView_Click");
                 Assert.Equal("显示浏览界面", main.tsmiLookScanner.Text);
                 lock (got) Assert.Equal(new[] { "Visible=true", "Visible=false" }, got);
 
                 FormClosingEventArgs close = new FormClosingEventArgs(CloseReason.UserClosing, false);
                 using (Dialogs d = new Dialogs(DialogResult.No))
                 {
-                    Call(main, "Main_FormClosing", close);
+                    Handler.Call(main, "Main_FormClosing", null, close);
                     Assert.True(d.Saw("中断浏览"));
                 }
                 Assert.True(close.Cancel);
@@ -102,7 +91,7 @@ namespace Tests
                     close = new FormClosingEventArgs(CloseReason.UserClosing, false);
                     using (Dialogs d = new Dialogs(DialogResult.No))
                     {
-                        Call(main, "Main_FormClosing", close);
+                        Handler.Call(main, "Main_FormClosing", null, close);
                         Assert.Empty(d.Texts);
                     }
                     Assert.False(close.Cancel);
@@ -115,16 +104,16 @@ namespace Tests
         {
             using (Main main = new Main())
             {
-                ToolStripMenuItem follow = Item(main, "tsmiFollowSystem"), noFollow = Item(main, "tsmiNoFollowSystem");
-                Call(main, "tsmiFollowSystem_Click");
-                Call(main, "tsmiStartFollowSystem_DropDownOpening");
+                ToolStripMenuItem follow = Handler.Field<ToolStripMenuItem>(main, "tsmiFollowSystem"), noFollow = Handler.Field<ToolStripMenuItem>(main, "tsmiNoFollowSystem");
+                Handler.Call(main, "tsmiFollowSystem_Click");
+                Handler.Call(main, "tsmiStartFollowSystem_DropDownOpening");
                 Assert.True(follow.Checked && !noFollow.Checked);
                 using (RegistryKey run = Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run"))
                 {
                     Assert.Equal(Application.ExecutablePath, run.GetValue("UI"));
                 }
-                Call(main, "tsmiNoFollowSystem_Click");
-                Call(main, "tsmiStartFollowSystem_DropDownOpening");
+                Handler.Call(main, "tsmiNoFollowSystem_Click");
+                Handler.Call(main, "tsmiStartFollowSystem_DropDownOpening");
                 Assert.True(noFollow.Checked && !follow.Checked);
                 Assert.False(UI.Lib.StartupHelper.IsExist());
             }

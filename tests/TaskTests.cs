@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using StandInServer;
@@ -37,11 +36,6 @@ namespace Tests
             main.Dispose();
         }
 
-        private static object Call(object o, string name, params object[] args)
-        {
-            return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(o, args);
-        }
-
         private static decimal Coins()
         {
             return Store.Accounts.Find(a => a.QQNumber == "10000").Balance;
@@ -50,7 +44,7 @@ namespace Tests
         /// <summary>Clicks a date label (lblToDay_Click, ...) and waits for the search to end.</summary>
         private void Search(string label = "lblOneWeek_Click")
         {
-            Call(tm, label, null, EventArgs.Empty);
+            Handler.Call(tm, label, null, EventArgs.Empty);
             Assert.True(Dialogs.WaitFor(() => tm.btnSearch.Enabled));
         }
 
@@ -138,7 +132,7 @@ namespace Tests
             BLLExpandChildTask.Go(row);
             row.ImageIndex = 1;
             Select(tm.lvNF.Items[row.Index + 2]);
-            Call(tm, "tsmiUpdate_Click", null, EventArgs.Empty);
+            Handler.Call(tm, "tsmiUpdate_Click", null, EventArgs.Empty);
             Assert.Equal(new[] { "2", "0", "1" }, new[] { row.SubItems[5].Text, row.SubItems[6].Text, row.SubItems[7].Text });
             Assert.Equal("处理完成", tm.lvNF.Items[row.Index + 2].SubItems[4].Text);
         }
@@ -153,12 +147,12 @@ namespace Tests
                 decimal before = Coins();
                 BLLExpandChildTask.Go(Row(id));
                 Select(tm.lvNF.Items[Row(id).Index + 2]);
-                Call(tm, "tsmiDelete_Click", null, EventArgs.Empty);
+                Handler.Call(tm, "tsmiDelete_Click", null, EventArgs.Empty);
                 Assert.True(d.Saw("删除成功，共计成功退回3刀币"));
                 Assert.Equal(before + 3, Coins());
 
                 Select(Row(id));
-                Call(tm, "tsmiDelete_Click", null, EventArgs.Empty);
+                Handler.Call(tm, "tsmiDelete_Click", null, EventArgs.Empty);
                 Assert.True(d.Saw("本次共删除未被接的数量1个，共计成功退回3刀币"));
                 Assert.Equal(before + 6, Coins());
                 Assert.Null(Row(id));
@@ -169,7 +163,7 @@ namespace Tests
                 Row(b).Checked = true;
                 // The batch changes the list from its worker thread: no painting meanwhile.
                 tm.lvNF.BeginUpdate();
-                Call(tm, "tsmiDeleteSelected_Click", null, EventArgs.Empty);
+                Handler.Call(tm, "tsmiDeleteSelected_Click", null, EventArgs.Empty);
                 Assert.True(Dialogs.WaitFor(() => d.Saw("完成批量删除")));
                 tm.lvNF.EndUpdate();
                 Assert.Null(Row(a));
@@ -212,7 +206,7 @@ namespace Tests
                 pt.txtKeyword.Text = "";
                 Search();
                 Select(Row(a));
-                Call(tm, "tsmiCopy_Click", null, EventArgs.Empty);
+                Handler.Call(tm, "tsmiCopy_Click", null, EventArgs.Empty);
                 Assert.Equal("u5a", pt.txtKeyword.Text);
                 Assert.Equal(2m, pt.nudPrice.Value);
 
@@ -220,7 +214,7 @@ namespace Tests
                 Row(a).Checked = true;
                 Row(b).Checked = true;
                 tm.lvNF.BeginUpdate();
-                Call(tm, "tsmiRePublishSelected_Click", null, EventArgs.Empty);
+                Handler.Call(tm, "tsmiRePublishSelected_Click", null, EventArgs.Empty);
                 Assert.True(Dialogs.WaitFor(() => d.Saw("完成批量发布"), 20));
                 tm.lvNF.EndUpdate();
                 Assert.Equal(2, Store.TaskConfigs.FindAll(c => c.Keyword == "u5a").Count);
@@ -261,21 +255,21 @@ namespace Tests
         public void U6_ColumnClicksSortByTextAndDateAndCheckAll()
         {
             Search();
-            Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(2));
+            Handler.Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(2));
             Assert.True(string.Compare(tm.lvNF.Items[0].SubItems[2].Text, tm.lvNF.Items[1].SubItems[2].Text) <= 0);
             Assert.EndsWith("↑", tm.lvNF.Columns[2].Text);
             Assert.Equal("定时时间", tm.lvNF.Columns[11].Text);
-            Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(2));
+            Handler.Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(2));
             Assert.True(string.Compare(tm.lvNF.Items[0].SubItems[2].Text, tm.lvNF.Items[1].SubItems[2].Text) >= 0);
 
-            Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(11));
+            Handler.Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(11));
             int last = tm.lvNF.Items.Count - 1;
             Assert.True(DateTime.Parse(tm.lvNF.Items[0].SubItems[11].Text) <= DateTime.Parse(tm.lvNF.Items[last].SubItems[11].Text));
             Assert.Equal("1", tm.lvNF.Items[0].SubItems[0].Text);
 
-            Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(0));
+            Handler.Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(0));
             Assert.Equal(tm.lvNF.Items.Count, tm.lvNF.CheckedItems.Count);
-            Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(0));
+            Handler.Call(tm, "lvNF_ColumnClick", tm.lvNF, new ColumnClickEventArgs(0));
             Assert.Empty(tm.lvNF.CheckedItems);
         }
     }

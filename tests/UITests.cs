@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using LoginTORBETRO.Lib;
 using UI;
@@ -13,11 +12,6 @@ namespace Tests
     /// <summary>UI's start, its local data and its window jobs: U0, U8, U9, U14, U22 and the optional tabs.</summary>
     public class UITests
     {
-        private static T Field<T>(object o, string name)
-        {
-            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        }
-
         private static Form Tab(Main main, string text)
         {
             TabPage page = main.tabControl1.TabPages.Cast<TabPage>().FirstOrDefault(p => p.Text == text);
@@ -73,11 +67,11 @@ namespace Tests
             next.tabControl1.SelectedIndex = 3;
             LogManager log = (LogManager)Tab(next, "日志查询");
             Handler.Call(log, "lbl_SelectMoney_Oneweek_Click");
-            ListView list = Field<ListView>(log, "listView1");
+            ListView list = Handler.Field<ListView>(log, "listView1");
             Assert.True(Dialogs.WaitFor(() => list.Items.Count > 0));
             Assert.Equal("关闭软件", list.Items[0].SubItems[1].Text);
             Handler.Call(log, "lbl_SelectMoney_Today_Click");
-            Assert.True(Dialogs.WaitFor(() => Field<Button>(log, "btn_SelectLog").Enabled));
+            Assert.True(Dialogs.WaitFor(() => Handler.Field<Button>(log, "btn_SelectLog").Enabled));
             Assert.Single(list.Items);
             next.Close();
         }
@@ -110,17 +104,17 @@ namespace Tests
             {
                 main.tsmiWangWangGuanLi_Click(null, null);
                 WangAccount wang = (WangAccount)Tab(main, "旺旺管理");
-                ListView list = Field<ListView>(wang, "lvWangAccount");
-                Field<Button>(wang, "btn_addWangAccount").PerformClick();
+                ListView list = Handler.Field<ListView>(wang, "lvWangAccount");
+                Handler.Field<Button>(wang, "btn_addWangAccount").PerformClick();
                 Assert.True(Dialogs.WaitFor(() => dialogs.Saw("旺旺名和密码都不能为空")));
 
-                Field<TextBox>(wang, "txtWangName").Text = "buyer1";
-                Field<TextBox>(wang, "txtPassword").Text = "pw1";
-                Field<Button>(wang, "btn_addWangAccount").PerformClick();
+                Handler.Field<TextBox>(wang, "txtWangName").Text = "buyer1";
+                Handler.Field<TextBox>(wang, "txtPassword").Text = "pw1";
+                Handler.Field<Button>(wang, "btn_addWangAccount").PerformClick();
                 Assert.Equal(new[] { "buyer1", "pw1" }, new[] { list.Items[0].SubItems[1].Text, list.Items[0].SubItems[2].Text });
 
-                Field<TextBox>(wang, "txtPassword").Text = "pw2";
-                Field<Button>(wang, "btn_updateWangAccount").PerformClick();
+                Handler.Field<TextBox>(wang, "txtPassword").Text = "pw2";
+                Handler.Field<Button>(wang, "btn_updateWangAccount").PerformClick();
                 Assert.True(Dialogs.WaitFor(() => dialogs.Saw("修改成功")));
                 Assert.Equal("pw2", list.Items[0].SubItems[2].Text);
 
@@ -160,12 +154,12 @@ namespace Tests
 
                 main.tsmishangxia_Click(null, null);
                 Form putaway = Tab(main, "上下架时间查询");
-                Button query = Field<Button>(putaway, "btn_SelectPutawayTime");
+                Button query = Handler.Field<Button>(putaway, "btn_SelectPutawayTime");
                 query.PerformClick();
                 Assert.True(Dialogs.WaitFor(() => dialogs.Saw("宝贝链接不得为空")));
-                Field<TextBox>(putaway, "txt_ProductLink").Text = "not a link";
+                Handler.Field<TextBox>(putaway, "txt_ProductLink").Text = "not a link";
                 query.PerformClick();
-                Assert.Equal("查询失败，请输入正确的网址", Field<Label>(putaway, "lblMessage").Text);
+                Assert.Equal("查询失败，请输入正确的网址", Handler.Field<Label>(putaway, "lblMessage").Text);
 
                 Handler.Call(main, "tsmiDaoBiChongZhi_Click");
                 Assert.IsType<WinRecharge>(Tab(main, "刀币充值"));
