@@ -33,26 +33,16 @@ namespace StandInServer
             return string.Join("|", versions);
         }
 
+        /// <summary>The config file that the address names, as a zip of its one data file.</summary>
         [Route("config/Citys.zip")]
-        public static byte[] Citys(Request r) { return ConfigZip(r, "Citys"); }
-
         [Route("config/TaoBaoCategory1.zip")]
-        public static byte[] TaoBaoCategory1(Request r) { return ConfigZip(r, "TaoBaoCategory1"); }
-
         [Route("config/TaoBaoCategory2.zip")]
-        public static byte[] TaoBaoCategory2(Request r) { return ConfigZip(r, "TaoBaoCategory2"); }
-
         [Route("config/TmallCategory1.zip")]
-        public static byte[] TmallCategory1(Request r) { return ConfigZip(r, "TmallCategory1"); }
-
         [Route("config/TmallCategory2.zip")]
-        public static byte[] TmallCategory2(Request r) { return ConfigZip(r, "TmallCategory2"); }
-
         [Route("config/UserAgent.zip")]
-        public static byte[] UserAgent(Request r) { return ConfigZip(r, "UserAgent"); }
-
-        private static byte[] ConfigZip(Request r, string name)
+        public static byte[] ConfigZip(Request r)
         {
+            string name = Path.GetFileNameWithoutExtension(r.Path);
             byte[] content = File.ReadAllBytes(Path.Combine(Store.DataFolder, name + ".txt"));
             MemoryStream zip = new MemoryStream();
             using (ZipOutputStream stream = new ZipOutputStream(zip))

@@ -13,7 +13,7 @@ using System.Web;
 namespace StandInServer
 {
     /// <summary>Marks a handler with the path it answers, e.g. "ashxs/Login.ashx".</summary>
-    [AttributeUsage(AttributeTargets.Method)]
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public class RouteAttribute : Attribute
     {
         public string Path;
@@ -102,10 +102,7 @@ namespace StandInServer
             object body = null;
             if (routes.TryGetValue(request.Path, out handler))
             {
-                lock (routes)
-                {
-                    body = handler.Invoke(null, new object[] { request });
-                }
+                body = handler.Invoke(null, new object[] { request });
                 lock (Log)
                 {
                     Log.Add(request);
