@@ -227,7 +227,7 @@ namespace UI
                 foreach (string line in response.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     lvi = new ListViewItem(line.Split('|'));
-                    lvi.ForeColor = line.Split('|')[1].StartsWith("-") ? Color.DarkRed : Color.DarkGreen;
+                    lvi.ForeColor = lvi.SubItems[1].Text.StartsWith("-") ? Color.DarkRed : Color.DarkGreen;
                     listView1.Items.Add(lvi);
                 }
             }
