@@ -192,13 +192,13 @@ namespace UI {
 		/// </summary>
 		private void contextMenuStrip1_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e) {
 			if (e.KeyCode == Keys.C) {
-				this.tsmiCopy.PerformClick();
+				this.BeginInvoke(new MethodInvoker(this.tsmiCopy.PerformClick));
 			}
 			if (e.KeyCode == Keys.D) {
-				this.tsmiDelete.PerformClick();
+				this.BeginInvoke(new MethodInvoker(this.tsmiDelete.PerformClick));
 			}
 			if (e.KeyCode == Keys.R) {
-				this.tsmiUpdate.PerformClick();
+				this.BeginInvoke(new MethodInvoker(this.tsmiUpdate.PerformClick));
 			}
 		}
 
