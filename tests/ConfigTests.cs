@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using UI;
 using UI.BLL;
@@ -107,8 +108,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Main_Load's check goes through the upgrade path. The login program that it then starts
-        /// lies beside the test host, not here, so its start is seen in the running program only.
+        /// Main_Load's check goes through the upgrade path and starts the login program again, with
+        /// the password out of its command line.
         /// </summary>
         [Fact]
         public void NewerProgramVersionAtStartClosesTheWindowToUpgrade()
@@ -117,6 +118,7 @@ namespace Tests
             string published = StandInServer.Store.Version;
             StandInServer.Store.Version = "99.0.0.0";
             FormPool.FindedNewVersion = null;
+            StandIn.Kill("LoginTORBETRO.exe");
             try
             {
                 using (Dialogs d = new Dialogs())
@@ -126,10 +128,13 @@ namespace Tests
                     Assert.True(Dialogs.WaitFor(() => FormPool.Main.IsDisposed || !FormPool.Main.Visible, 20));
                     Assert.Equal("发现新版本，程序将重启升级", FormPool.FindedNewVersion.Controls[0].Text);
                     Assert.Equal("UpdateSoftware", FormPool.Main.Tag);
+                    Assert.True(Dialogs.WaitFor(() => StandIn.Processes("LoginTORBETRO.exe").Count > 0, 30));
+                    Assert.Equal("restart", StandIn.Processes("LoginTORBETRO.exe").Values.First().Last());
                 }
             }
             finally
             {
+                StandIn.Kill("LoginTORBETRO.exe");
                 StandInServer.Store.Version = published;
             }
         }

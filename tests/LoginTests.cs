@@ -32,7 +32,31 @@ namespace Tests
         }
 
         [Fact]
-        public void GoodLoginStartsUIWithTheEncryptedHandOverThenEnds()
+        public void ShownWithTheServerListUnreachableSaysSo()
+        {
+            StandIn.Start();
+            LoginTORBETRO.Properties.Settings.Default["ConfigAddress"] = "http://127.0.0.1:1/ip.html";
+            try
+            {
+                using (Dialogs dialogs = new Dialogs())
+                using (Login login = new Login())
+                {
+                    login.Show();
+                    Assert.True(Dialogs.WaitFor(() => dialogs.Texts.Count > 0));
+                    Assert.Null(login.server);
+                }
+            }
+            finally
+            {
+                LoginTORBETRO.Properties.Settings.Default["ConfigAddress"] = StandIn.Host + "ip.html";
+            }
+        }
+
+        // The second account's password holds the characters that a form body must escape.
+        [Theory]
+        [InlineData("10000", "123456", "1")]
+        [InlineData("10006", "a&b+c=d%20", "6")]
+        public void GoodLoginStartsUIWithTheEncryptedHandOverThenEnds(string qq, string password, string customerID)
         {
             StandIn.Kill("UI.exe");
             // Mono names other Mono processes after its own binary, so a native process named UI
@@ -42,16 +66,17 @@ namespace Tests
             Process running = Process.Start(fakeUI, "60");
             using (ExitGuard guard = new ExitGuard())
             using (Login login = ShownLogin())
+            using (new Dialogs())
             {
-                login.loginName = "10000";
-                login.password = "123456";
+                login.loginName = qq;
+                login.password = password;
                 try
                 {
                     new BLLLogin().Go();
                     string[] args = StandIn.Processes("UI.exe").Values.First();
                     string[] handOver = new PasswordHelper().Decrypt(args[args.Length - 1]).Split('|');
-                    Assert.Equal("1", handOver[0]);
-                    Assert.Equal(new[] { "10000", "123456", login.Text, StandIn.Host }, handOver.Skip(2).ToArray());
+                    Assert.Equal(customerID, handOver[0]);
+                    Assert.Equal(new[] { qq, password, login.Text, StandIn.Host }, handOver.Skip(2).ToArray());
                     Assert.True(guard.ExitCalled);
                 }
                 finally

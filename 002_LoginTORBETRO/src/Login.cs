@@ -7,6 +7,8 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -46,16 +48,19 @@ namespace LoginTORBETRO
             {
                 new KillProcess().Go();
                 HtmlElement button = GetElementByTagName("button");
-                button.InnerHtml = "检查新版本";
+                this.Invoke(new DelegateVoid(() => button.InnerHtml = "检查新版本"));
                 
                 if (Login.checkUpdateLoad())
                 {
                     Environment.Exit(0);
                     return;
                 }
-                button.InnerHtml = "登录";
-                button.Style = "color:#fff";
-                JudgeAutoLogin();
+                this.Invoke(new DelegateVoid(() =>
+                {
+                    button.InnerHtml = "登录";
+                    button.Style = "color:#fff";
+                    JudgeAutoLogin();
+                }));
             }
             catch (Exception exception)
             {
@@ -252,9 +257,11 @@ namespace LoginTORBETRO
                 string[] commandLineArgs = Environment.GetCommandLineArgs();
                 if ((commandLineArgs.Length > 1) && commandLineArgs[1].StartsWith("restart", StringComparison.Ordinal))
                 {
-                    if (commandLineArgs[1].Length > 7)
+                    // UI.exe hands the password on over standard input, out of the command line.
+                    string password = Console.In.ReadLine();
+                    if (!string.IsNullOrEmpty(password))
                     {
-                        GetElementByID("txtLoginPassword").SetAttribute("value", commandLineArgs[1].Substring(7));
+                        GetElementByID("txtLoginPassword").SetAttribute("value", password);
                     }
                     GetElementByTagName("button").InvokeMember("click");
                     
@@ -286,7 +293,14 @@ namespace LoginTORBETRO
                     str2 = reader.ReadLine();
                     if ((str2 != null) && !str2.Contains("-"))
                     {
-                        this.GetElementByID("txtLoginPassword").SetAttribute("value", str2);
+                        try
+                        {
+                            this.GetElementByID("txtLoginPassword").SetAttribute("value", Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(str2), null, DataProtectionScope.CurrentUser)));
+                        }
+                        catch (Exception e) when (e is FormatException || e is CryptographicException)
+                        {
+                            // No password kept, or one kept as plain text before: it is typed again.
+                        }
                         str2 = reader.ReadLine();
                         if (str2 != null)
                         {
@@ -335,8 +349,9 @@ namespace LoginTORBETRO
                 }
                 this.webBrowser1.Url = new Uri(this.server[this.mostSpeedIndex] + "login.aspx");
             }
-            catch (Exception)
+            catch (Exception exception)
             {
+                MessageBox.Show(exception.Message);
             }
         }
 

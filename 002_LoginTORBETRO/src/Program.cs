@@ -12,22 +12,32 @@ namespace LoginTORBETRO
         public static bool HaveRunUI() 
         {
             Process[] processes = Process.GetProcesses();
-            foreach (Process p in processes)
+            try
             {
-                try 
+                foreach (Process p in processes)
                 {
-                    string file = p.MainModule.FileName.ToString();
-                    if (p.ProcessName.Equals("UI", StringComparison.OrdinalIgnoreCase))
+                    try 
                     {
-                        return true;
+                        if (p.ProcessName.Equals("UI", StringComparison.OrdinalIgnoreCase))
+                        {
+                            return true;
+                        }
+                        else if (p.ProcessName.Equals("GJB", StringComparison.OrdinalIgnoreCase))
+                        {
+                            return true;
+                        }
+                        string file = p.MainModule.FileName.ToString();
                     }
-                    else if (p.ProcessName.Equals("GJB", StringComparison.OrdinalIgnoreCase))
+                    catch (Exception)
                     {
-                        return true;
                     }
                 }
-                catch (Exception)
+            }
+            finally
+            {
+                foreach (Process p in processes)
                 {
+                    p.Dispose();
                 }
             }
             return false;

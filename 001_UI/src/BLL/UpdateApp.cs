@@ -1,5 +1,6 @@
 namespace UI.BLL
 {
+    using System.Diagnostics;
     using System.Windows.Forms;
     using Lib;
 
@@ -22,7 +23,10 @@ namespace UI.BLL
                 FormPool.Main.Tag = "UpdateSoftware";
                 FormPool.Main.Close();
 
-                System.Diagnostics.Process.Start(Application.StartupPath + "\\LoginTORBETRO.exe", "restart" + MySession.LoginPassword);
+                // The password goes over standard input, out of sight of the command line.
+                Process login = Process.Start(new ProcessStartInfo(Application.StartupPath + "\\LoginTORBETRO.exe", "restart") { UseShellExecute = false, RedirectStandardInput = true });
+                login.StandardInput.WriteLine(MySession.LoginPassword);
+                login.StandardInput.Close();
 
             }
         }

@@ -19,7 +19,7 @@ namespace LoginTORBETRO.BLL
             }
             TimeSpan time = DateTime.Now - now;
             client.Close();
-            return time.Minutes * 60 * 100 + time.Seconds * 1000 + time.Milliseconds;
+            return time.Minutes * 60 * 1000 + time.Seconds * 1000 + time.Milliseconds;
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Threading;
 using System.Text;
+using System.Security.Cryptography;
 using LoginTORBETRO;
 using LoginTORBETRO.Lib;
 
@@ -15,19 +16,21 @@ namespace LoginTORBETRO.BLL
         public void Go()
         {
             string result = "";
+            string message = "用户名或密码错误，由于系统升级，老用户需要从新注册。给你带来的不便敬请谅解！";
             try {  
                 result
                 //登陆验证
                 = Http.Post(
                     Program.WinLogin.server[Program.WinLogin.mostSpeedIndex] + "ashxs/Login.ashx",
-                "key=torbetro&QQNumber=" + Program.WinLogin.loginName + "&LoginPassword=" + Program.WinLogin.password);
+                "key=torbetro&QQNumber=" + Uri.EscapeDataString(Program.WinLogin.loginName) + "&LoginPassword=" + Uri.EscapeDataString(Program.WinLogin.password));
             }
             catch (Exception)
             {
+                message = "网络错误，请稍后再试";
             }
             if ((result.Length == 0) || (result.IndexOf("|") < 1))
             {
-                MessageBox.Show( "用户名或密码错误，由于系统升级，老用户需要从新注册。给你带来的不便敬请谅解！");
+                MessageBox.Show(message);
                 HtmlElement he = Program.WinLogin.GetElementByTagName("button");
                 he.Style = "color:#fff";
                 he.InnerHtml = "登录";
@@ -69,7 +72,7 @@ namespace LoginTORBETRO.BLL
                     bool rember = bool.Parse(Program.WinLogin.GetElementByID("cbRember").GetAttribute("checked"));
                     if (rember)
                     {
-                        sw.Write(Program.WinLogin.loginName + Environment.NewLine + Program.WinLogin.password);
+                        sw.Write(Program.WinLogin.loginName + Environment.NewLine + Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(Program.WinLogin.password), null, DataProtectionScope.CurrentUser)));
                     }
                     else
                     {
