@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Windows.Forms;
 using LoginTORBETRO.Lib;
 using UI;
@@ -138,6 +139,31 @@ namespace Tests
                 Assert.EndsWith("\nhttp://www.taskportal.example/register.aspx?id=1", Clipboard.GetText());
             }
             main.Close();
+        }
+
+        [Fact]
+        public void CaptchaClosesOnItsOwnThreadAtZeroAndKeepsGoingAfterAFailedRefresh()
+        {
+            // As under a debugger: a control touched from another thread throws.
+            bool check = Control.CheckForIllegalCrossThreadCalls;
+            Control.CheckForIllegalCrossThreadCalls = true;
+            Captcha captcha = new Captcha(1);
+            try
+            {
+                captcha.Show();
+                DownloadDataCompletedEventArgs failed = null;
+                WebClient client = new WebClient();
+                client.DownloadDataCompleted += (s, e) => failed = e;
+                client.DownloadDataAsync(new Uri("http://127.0.0.1:1/captcha.jpg"));
+                Assert.True(Dialogs.WaitFor(() => failed != null));
+                Handler.Call(captcha, "webClient_DownloadDataCompleted", client, failed);
+                Assert.True(Dialogs.WaitFor(() => captcha.IsDisposed));
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = check;
+                captcha.Dispose();
+            }
         }
 
         [Fact]

@@ -116,7 +116,9 @@ namespace UI
 			if (File.Exists(filename))
 			{
 				FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-				this.pictureBox1.Image = Image.FromStream(stream);
+				MemoryStream memory = new MemoryStream();
+				stream.CopyTo(memory);
+				this.pictureBox1.Image = Image.FromStream(memory);
 				stream.Close();
 				stream.Dispose();
 			}
@@ -277,7 +279,10 @@ namespace UI
 				this.lasteTime--;
 				Thread.Sleep(0x3e8);
 			}
-            this.Close();
+            if (this.IsHandleCreated)
+            {
+                this.Invoke(new DelVoid(this.Close));
+            }
 		}
 
 		private void txtInput_KeyDown(object sender, KeyEventArgs e)
@@ -290,6 +295,11 @@ namespace UI
 
 		private void webClient_DownloadDataCompleted(object sender, DownloadDataCompletedEventArgs e)
 		{
+			((WebClient)sender).Dispose();
+			if (e.Error != null || e.Cancelled)
+			{
+				return;
+			}
 			MemoryStream stream = new MemoryStream(e.Result);
 			this.pictureBox1.Image = Image.FromStream(stream);
 		}
