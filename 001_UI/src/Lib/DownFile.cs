@@ -65,6 +65,7 @@ namespace UI.Lib
             }
             catch (Exception)
             {
+                response.Close();
                 return;
             }
 
@@ -73,9 +74,10 @@ namespace UI.Lib
             {
                 Byte[] fileBytes = buffer.ToArray();
                 String fileName = downloadAddress.Substring(downloadAddress.LastIndexOf("/")+1);
-                FileStream fileStream = new FileStream(targetFilePath + "\\" + fileName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);//打开\创建
-                fileStream.Write(fileBytes, 0, fileBytes.Length);//写
-                fileStream.Close();
+                using (FileStream fileStream = new FileStream(targetFilePath + "\\" + fileName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite))//打开\创建
+                {
+                    fileStream.Write(fileBytes, 0, fileBytes.Length);//写
+                }
                 fileBytes = null;
             }
         }
