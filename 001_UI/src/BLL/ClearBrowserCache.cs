@@ -127,6 +127,7 @@ namespace UI.BLL
                     break;
                 }
             }
+            process.Dispose();
             WorkLog.Save("完成清理CC缓存垃圾");
             return true;
         }
@@ -222,6 +223,10 @@ namespace UI.BLL
                     }
                     break;
                 }
+                if (process != null)
+                {
+                    process.Dispose();
+                }
                 WorkLog.Save("完成清理IE缓存垃圾");
             }
         }
@@ -239,13 +244,13 @@ namespace UI.BLL
             ArrayList list = new ArrayList();
             IntPtr buffer = IntPtr.Zero;
             // The first call passes no buffer, so it reports in num the size needed for the first
-            // entry.
-            IntPtr hEnumHandle = FindFirstUrlCacheEntry(null, buffer, out num);
+            // entry that matches the pattern, the one the sized call below reads.
+            IntPtr hEnumHandle = FindFirstUrlCacheEntry(urlPattern, buffer, out num);
             try
             {
                 if (hEnumHandle == IntPtr.Zero)
                 {
-                    // On 0x7a the code allocates num bytes and repeats the call with the pattern.
+                    // On 0x7a the code allocates num bytes and repeats the call.
                     // On 0x103 the still-empty list is returned. Any other error falls through
                     // with a zero buffer.
                     switch (Marshal.GetLastWin32Error())
