@@ -78,7 +78,7 @@ namespace UI
             var dir = Application.StartupPath + "\\RunControl.txt";
             if (!File.Exists(dir))
             {
-                File.Create(dir);
+                File.Create(dir).Close();
             }
         }
 
@@ -486,23 +486,26 @@ namespace UI
         }
 
         /// <summary>
-        /// Runs on threadForSearch. After sleeping two seconds it re-checks that tab 1 is still
-        /// selected and that BLLSearchTaskConfigList.isSearching is false, then marshals a click of
-        /// the task manager's btnSearch onto the control's own thread through Invoke.
+        /// Runs on threadForSearch. After sleeping two seconds it goes onto the window's own thread
+        /// through Invoke, re-checks there that tab 1 is still selected and that
+        /// BLLSearchTaskConfigList.isSearching is false, then clicks the task manager's btnSearch.
         /// </summary>
         private  void search()
         {
             Thread.Sleep(2000);
-            if (this.tabControl1.SelectedIndex == 1 && !BLLSearchTaskConfigList.isSearching)
+            this.Invoke(new MethodInvoker(delegate
             {
-                // Invoke on btnSearch runs taskManage_Invoke with the button as its single
-                // argument.
-                DelControl d = new DelControl(taskManage_Invoke);
-                Object[] param =new object[1];
-                TaskManage manage = this.tabControl1.TabPages[1].Controls[0] as TaskManage;
-                param[0] = manage.btnSearch;
-                manage.btnSearch.Invoke(d, param);
-            }
+                if (this.tabControl1.SelectedIndex == 1 && !BLLSearchTaskConfigList.isSearching)
+                {
+                    // Invoke on btnSearch runs taskManage_Invoke with the button as its single
+                    // argument.
+                    DelControl d = new DelControl(taskManage_Invoke);
+                    Object[] param =new object[1];
+                    TaskManage manage = this.tabControl1.TabPages[1].Controls[0] as TaskManage;
+                    param[0] = manage.btnSearch;
+                    manage.btnSearch.Invoke(d, param);
+                }
+            }));
         }
 
         /// <summary>
