@@ -118,6 +118,7 @@ namespace UI
 				FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 				MemoryStream memory = new MemoryStream();
 				stream.CopyTo(memory);
+				memory.Position = 0;
 				this.pictureBox1.Image = Image.FromStream(memory);
 				stream.Close();
 				stream.Dispose();
