@@ -160,6 +160,13 @@ namespace Tests
                 Handler.Field<TextBox>(putaway, "txt_ProductLink").Text = "not a link";
                 query.PerformClick();
                 Assert.Equal("查询失败，请输入正确的网址", Handler.Field<Label>(putaway, "lblMessage").Text);
+                Handler.Field<TextBox>(putaway, "txt_ProductLink").Text = "分享 http://item.taobao.com/item.htm?id=1";
+                query.PerformClick();
+                Assert.Equal("查询失败，请输入正确的网址", Handler.Field<Label>(putaway, "lblMessage").Text);
+                Assert.True(query.Enabled);
+                Handler.Field<TextBox>(putaway, "txt_ProductLink").Text = "http://item.taobao.com/item.htm?id=1";
+                query.PerformClick();
+                Assert.False(query.Enabled);
 
                 Handler.Call(main, "tsmiDaoBiChongZhi_Click");
                 Assert.IsType<WinRecharge>(Tab(main, "刀币充值"));

@@ -3,8 +3,8 @@
  * and reading timestamps out of the page source. The query button checks the link and sets the
  * browser's Url; the DocumentCompleted handler then reads the page title and the numbers after
  * "&starts=" and "&ends=", and appends a row with title, link and both times to the list. The
- * query button stays disabled from navigation until that handler runs, so one lookup is in flight
- * at a time.
+ * query button stays disabled from navigation until that handler runs for the page itself (not
+ * for one of its frames), so one lookup is in flight at a time.
  */
 namespace UI
 {
@@ -230,14 +230,19 @@ namespace UI
 
         public bool ValidateDate1(string input)
         {
-            // Needs http or https, then at least one dot-separated host label; the remainder is
-            // optional.
-            string pattern = @"http(s)?://([\w-]+\.)+[\w-]+(//[\w- .//?%&=]*)?";
+            // Needs the text to begin with http or https, then at least one dot-separated host
+            // label; the remainder is optional.
+            string pattern = @"^http(s)?://([\w-]+\.)+[\w-]+(//[\w- .//?%&=]*)?";
             return Regex.IsMatch(input, pattern);
         }
 
         private void webBrowser1_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
+            // A page with frames completes once per frame; only the page itself is read.
+            if (e.Url != this.webBrowser1.Url)
+            {
+                return;
+            }
             ListViewItem item;
             HtmlElementCollection elementsByTagName = this.webBrowser1.Document.GetElementsByTagName("title");
             string str = "";
