@@ -105,9 +105,10 @@ namespace UI
             }
             else
             {
-                // The stop branch hands the current worker thread to ThreadPool.AbortThread and
-                // puts the button back into search mode.
+                // The stop branch hands the current worker thread to ThreadPool.AbortThread, drops
+                // the page still loading and puts the button back into search mode.
                 ThreadPool.AbortThread(searcher);
+                canprocess = false;
                 btnSearch.Text = "查询";
                 lblMessage.Text = "已停止";
             }
@@ -159,7 +160,7 @@ namespace UI
         #region <测试代码>
         /// <summary>
         /// Runs on the worker thread started by DocumentCompleted, and at its end either ends the
-        /// run or chains the next page by calling BeginFind.
+        /// run or chains the next page by calling BeginFind on the UI thread.
         /// </summary>
         private void ProcessResult()
         {
@@ -209,9 +210,9 @@ namespace UI
                 }
                 else
                 {
-                    // In id mode the untrimmed field text is compared with group 6, the id in the
+                    // In id mode the trimmed seller text is compared with group 6, the id in the
                     // item URL.
-                    if (match.Groups[6].Value.Trim() == this.txtMaiJia.Text)
+                    if (match.Groups[6].Value.Trim() == mywangwang)
                     {
                         isFound = true;
                         this.findCount++;
@@ -253,7 +254,8 @@ namespace UI
             }
             else
             {
-                BeginFind();
+                DelVoid beginFind = BeginFind;
+                webBrowser1.Invoke(beginFind);
             }
             #endregion
         }
@@ -282,8 +284,8 @@ namespace UI
         }
 
         /// <summary>
-        /// Called both from the button handler and from the worker thread, so the status text goes
-        /// through Invoke.
+        /// Runs on the UI thread: called from the button handler, and through Invoke from the
+        /// worker thread for the next page.
         /// </summary>
         private void BeginFind()
         {
@@ -303,9 +305,9 @@ namespace UI
             }
             else
             {
-                // Taobao receives the keyword text as typed; its sort list also includes "最新",
-                // which is missing from the Tmall list.
-                searchUrl = @"http://s.taobao.com/search?q=" + this.txtKeyword.Text;
+                // Taobao receives the keyword encoded as Tmall does; its sort list also includes
+                // "最新", which is missing from the Tmall list.
+                searchUrl = @"http://s.taobao.com/search?q=" + GetWordAfterEncoding(Encoding.GetEncoding("gbk"), this.keyword);
                 switch (this.cbSort.SelectedItem.ToString())
                 {
                     case "人气": searchUrl += "&sort=renqi-desc"; break;
