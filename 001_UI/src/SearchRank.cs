@@ -58,8 +58,9 @@ namespace UI
         private string content = null;
 
         /// <summary>
-        /// Set just before Navigate and cleared on the first DocumentCompleted, because that event
-        /// can fire more than once per navigation; only one worker starts per page.
+        /// Set just before Navigate and cleared on the first DocumentCompleted of the page itself (a
+        /// frame's does not count), because that event can fire more than once per navigation; only
+        /// one worker starts per page.
         /// </summary>
         private bool canprocess = false;
 
@@ -126,7 +127,7 @@ namespace UI
         /// </summary>
         private void webBrowser1_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            if (canprocess)
+            if (canprocess && e.Url == webBrowser1.Url)
             {
                 canprocess = false;
                 // Lowercasing makes markup such as class="H" show up as class="h", which is the
