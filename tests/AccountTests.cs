@@ -36,7 +36,7 @@ namespace Tests
 
         private static string LogInReply(string password)
         {
-            return LoginTORBETRO.Lib.Http.Post(StandIn.Host + "ashxs/Login.ashx", "key=torbetro&QQNumber=10005&LoginPassword=" + password);
+            return LoginTORBETRO.Lib.Http.Post(StandIn.Host + "ashxs/Login.ashx", "key=torbetro&QQNumber=10005&LoginPassword=" + Uri.EscapeDataString(password));
         }
 
         [Fact]
@@ -82,7 +82,7 @@ namespace Tests
         public void ChangePasswordChecksTheFieldsAndThenOnlyTheNewPasswordLogsIn()
         {
             Account a = LogIn();
-            string old = a.Password, changed = a.Password + "n";
+            string old = a.Password, changed = a.Password + "&n";
             using (Dialogs d = new Dialogs())
             using (ChangePassword form = new ChangePassword())
             {

@@ -100,7 +100,7 @@ namespace Tests
         public static void LogIn(string qq = "10000", string password = "123456")
         {
             Start();
-            string[] reply = LoginTORBETRO.Lib.Http.Post(Host + "ashxs/Login.ashx", "key=torbetro&QQNumber=" + qq + "&LoginPassword=" + password).Split('|');
+            string[] reply = LoginTORBETRO.Lib.Http.Post(Host + "ashxs/Login.ashx", "key=torbetro&QQNumber=" + qq + "&LoginPassword=" + Uri.EscapeDataString(password)).Split('|');
             MySession.CustomerID = long.Parse(reply[0]);
             MySession.LoginID = long.Parse(reply[1]);
             MySession.QQNumber = qq;

@@ -46,8 +46,8 @@ namespace UI
                 MessageBox.Show("两次输入的新密码不一致");
                 return;
             }
-            string postdata = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + MySession.LoginPassword
-                            + "&OldPassword=" + this.txtOldPassword.Text + "&NewPassword=" + this.txtNewPassword.Text;
+            string postdata = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword)
+                            + "&OldPassword=" + Uri.EscapeDataString(this.txtOldPassword.Text) + "&NewPassword=" + Uri.EscapeDataString(this.txtNewPassword.Text);
             string response;
             Server server = BLLGetServer.Get();
             try

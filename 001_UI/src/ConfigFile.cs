@@ -37,7 +37,7 @@ namespace UI
         /// </summary>
         public static void Download()
         {
-            string postData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + MySession.LoginPassword;
+            string postData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword);
             string response;
             Server server = BLLGetServer.Get();
             try

@@ -196,7 +196,7 @@ namespace UI
 
 		private void MoneyInfo()
 		{
-            string postdata = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + MySession.LoginPassword
+            string postdata = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword)
                             + "&BeginTime=" + beginTime + "&EndTime=" + endTime;
             string response;
             Server server = BLLGetServer.Get();

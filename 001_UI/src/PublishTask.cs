@@ -83,7 +83,7 @@ namespace UI {
 			}
 			return "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID
 				+ "&QQNumber=" + MySession.QQNumber
-				+ "&LoginPassword=" + MySession.LoginPassword
+				+ "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword)
 				+ "&Keyword=" + Uri.EscapeDataString(this.txtKeyword.Text.Trim())
 				+ "&WangWang=" + Uri.EscapeDataString(this.txtWangWang.Text.Trim())
 				+ "&Amount=" + this.nudAmount.Value

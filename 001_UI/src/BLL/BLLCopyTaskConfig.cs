@@ -26,7 +26,7 @@ namespace UI.BLL
         /// </summary>
         public static bool Go(long taskConfigID)
         {
-            string postdata = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + MySession.LoginPassword + "&TaskConfigID=" + taskConfigID;
+            string postdata = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + taskConfigID;
             string response;
             Server server = BLLGetServer.Get();
             try

@@ -27,7 +27,7 @@ namespace UI.BLL
                             + "&QQNumber="
                             + MySession.QQNumber
                             + "&LoginPassword="
-                            + MySession.LoginPassword
+                            + Uri.EscapeDataString(MySession.LoginPassword)
                             + "&TaskID="
                             + _ts_id
                             ;

@@ -21,7 +21,7 @@ namespace UI.BLL
         {
             // The task ID comes from the second column of the first selected row; with no row
             // selected, SelectedItems[0] throws before any request is made.
-            string option = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + MySession.LoginPassword + "&TaskConfigID=" + FormPool.TaskManage.lvNF.SelectedItems[0].SubItems[1].Text;
+            string option = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + FormPool.TaskManage.lvNF.SelectedItems[0].SubItems[1].Text;
             string s = null;
             Server server = BLLGetServer.Get();
             try
@@ -78,7 +78,7 @@ namespace UI.BLL
         /// </summary>
         public static string Go(long taskconfigID)
         {
-            string option = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + MySession.LoginPassword + "&TaskConfigID=" + taskconfigID;
+            string option = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + taskconfigID;
             Server server = BLLGetServer.Get();
             try
             {

@@ -13,7 +13,7 @@ namespace UI.BLL
 
             string ChildTaskPostData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID +
                                        "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" +
-                                       MySession.LoginPassword + "&TaskConfigID=" + lvi.SubItems[1].Text;
+                                       Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + lvi.SubItems[1].Text;
 
 			string Response = null;
 			UI.Mod.Server server = BLLGetServer.Get();

@@ -17,7 +17,7 @@ namespace UI.BLL
     {
         public void Go()
         {
-            string postdata = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + MySession.LoginPassword;
+            string postdata = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword);
             string response = "";
             Server server = BLLGetServer.Get();
             try

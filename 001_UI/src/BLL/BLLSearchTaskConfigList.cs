@@ -22,7 +22,7 @@ namespace UI.BLL
             string postdata = (string)tm.Invoke(new Func<string>(() =>
                 "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID
                 + "&QQNumber=" + MySession.QQNumber
-                + "&LoginPassword=" + MySession.LoginPassword
+                + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword)
                 + "&BeginTime=" + tm.dtpBeginTime.Value.ToString("yyyy-MM-dd")
                 + "&EndTime=" + tm.dtpEndTime.Value.ToString("yyyy-MM-dd")));
             string response;

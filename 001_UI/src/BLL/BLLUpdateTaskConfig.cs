@@ -17,7 +17,7 @@ namespace UI.BLL
 
 		    string taskConfigIDPostData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID +
                                       "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" +
-                                      MySession.LoginPassword + "&TaskConfigID=" + FormPool.TaskManage.lvNF.Items[index].SubItems[1].Text;
+                                      Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + FormPool.TaskManage.lvNF.Items[index].SubItems[1].Text;
 
 			string response;
             Server server = BLLGetServer.Get();

@@ -14,7 +14,7 @@ namespace UI.BLL
         /// </summary>
         public void Initial()
         {
-            string postData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + MySession.LoginPassword + "&Name=update";
+            string postData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword) + "&Name=update";
             string response;
             Server server = BLLGetServer.Get();
             try
