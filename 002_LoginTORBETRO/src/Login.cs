@@ -258,10 +258,10 @@ namespace LoginTORBETRO
                 if ((commandLineArgs.Length > 1) && commandLineArgs[1].StartsWith("restart", StringComparison.Ordinal))
                 {
                     // UI.exe hands the password on over standard input, out of the command line.
-                    string password = Console.In.ReadLine();
-                    if (!string.IsNullOrEmpty(password))
+                    string restartPassword = Console.In.ReadLine();
+                    if (!string.IsNullOrEmpty(restartPassword))
                     {
-                        GetElementByID("txtLoginPassword").SetAttribute("value", password);
+                        GetElementByID("txtLoginPassword").SetAttribute("value", restartPassword);
                     }
                     GetElementByTagName("button").InvokeMember("click");
                     
