@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using StandInServer;
@@ -64,6 +65,16 @@ namespace Tests
         {
             item.Selected = true;
             tm.lvNF.FocusedItem = item;
+        }
+
+        /// <summary>Tells whether a row was checked or unchecked, or the publish button's text set, off the windows' thread.</summary>
+        private Func<bool> OffThread()
+        {
+            Thread ui = Thread.CurrentThread;
+            bool off = false;
+            tm.lvNF.ItemChecked += (s, e) => off |= Thread.CurrentThread != ui;
+            pt.btnSubmitTask.TextChanged += (s, e) => off |= Thread.CurrentThread != ui;
+            return () => off;
         }
 
         private long Publish(string keyword, int amount, decimal price)
@@ -161,11 +172,10 @@ namespace Tests
                 Search();
                 Row(a).Checked = true;
                 Row(b).Checked = true;
-                // The batch changes the list from its worker thread: no painting meanwhile.
-                tm.lvNF.BeginUpdate();
+                Func<bool> offThread = OffThread();
                 Handler.Call(tm, "tsmiDeleteSelected_Click", null, EventArgs.Empty);
                 Assert.True(Dialogs.WaitFor(() => d.Saw("完成批量删除")));
-                tm.lvNF.EndUpdate();
+                Assert.False(offThread());
                 Assert.Null(Row(a));
                 Assert.Null(Row(b));
                 string log = File.ReadAllText(Application.StartupPath + "/delete_task/" + DateTime.Now.ToString("yyyyMMdd") + ".txt");
@@ -213,10 +223,10 @@ namespace Tests
                 decimal before = Coins();
                 Row(a).Checked = true;
                 Row(b).Checked = true;
-                tm.lvNF.BeginUpdate();
+                Func<bool> offThread = OffThread();
                 Handler.Call(tm, "tsmiRePublishSelected_Click", null, EventArgs.Empty);
                 Assert.True(Dialogs.WaitFor(() => d.Saw("完成批量发布"), 20));
-                tm.lvNF.EndUpdate();
+                Assert.False(offThread());
                 Assert.Equal(2, Store.TaskConfigs.FindAll(c => c.Keyword == "u5a").Count);
                 Assert.Equal(2, Store.TaskConfigs.FindAll(c => c.Keyword == "u5b").Count);
                 Assert.Equal(before - 4, Coins());
@@ -249,6 +259,18 @@ namespace Tests
                 Assert.Equal(2, submit());
                 Assert.True(d.Saw("刀币不足"));
             }
+        }
+
+        /// <summary>The timed search waits a long interval that the box allows, 40000 minutes.</summary>
+        [Fact]
+        public void TimedSearchWaitsALongInterval()
+        {
+            Handler.Field<NumericUpDown>(tm, "nudIntervalTimeForSearchTask").Value = 40000;
+            Exception error = null;
+            Thread refresh = new Thread(() => { try { typeof(TaskManage).GetMethod("Refresh", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tm, null); } catch (Exception e) { error = e; } });
+            refresh.Start();
+            Assert.False(Dialogs.WaitFor(() => error != null, 3));
+            refresh.Abort();
         }
 
         [Fact]

@@ -120,16 +120,20 @@ namespace UI {
 		}
 
 		/// <summary>
-		/// Runs on threadForPublish. It always takes the first checked row and unchecks it, so
-		/// CheckedItems shrinks and the loop ends. A result of 0 moves straight to the next row, 1
-		/// shows a success status and waits one second, and any other value stops the batch.
-		/// Afterwards it refreshes the timer and the list and restores the publish button's text.
+		/// Runs on threadForPublish. It always takes the first checked row and unchecks it, on the
+		/// UI thread, so CheckedItems shrinks and the loop ends. A row whose configuration can't be
+		/// read, or a result of 0, moves straight to the next row, 1 shows a success status and
+		/// waits one second, and any other value stops the batch. Afterwards it refreshes the timer
+		/// and the list and restores the publish button's text.
 		/// </summary>
 		private void BatchPublishi() {
-			while (this.lvNF.CheckedItems.Count > 0) {
-				bool firstSuccess = UI.BLL.BLLCopyTaskConfig.Go(long.Parse(FormPool.TaskManage.lvNF.CheckedItems[0].SubItems[1].Text));
-				FormPool.TaskManage.lvNF.CheckedItems[0].Checked = false;
-				int result = FormPool.PublishTaskForm.PrepareSubmitForBatch();
+			while ((int)this.lvNF.Invoke(new Func<int>(() => this.lvNF.CheckedItems.Count)) > 0) {
+				bool firstSuccess = UI.BLL.BLLCopyTaskConfig.Go((long)this.lvNF.Invoke(new Func<long>(() => {
+					ListViewItem item = this.lvNF.CheckedItems[0];
+					item.Checked = false;
+					return long.Parse(item.SubItems[1].Text);
+				})));
+				int result = firstSuccess ? FormPool.PublishTaskForm.PrepareSubmitForBatch() : 0;
 				if (result != 0) {
 					if (result == 1) {
 						DelVoidString d = new DelVoidString(this.SetStatus);
@@ -144,7 +148,7 @@ namespace UI {
 			}
 			UI.BLL.BLLRefreshTimer.Go();
 			UI.BLL.BLLSearchTaskConfigList.Go();
-			FormPool.PublishTaskForm.btnSubmitTask.Text = "发布任务";
+			FormPool.PublishTaskForm.btnSubmitTask.Invoke(new MethodInvoker(() => FormPool.PublishTaskForm.btnSubmitTask.Text = "发布任务"));
 			new DialogMsg("完成批量发布");
 		}
 
@@ -206,13 +210,17 @@ namespace UI {
 		/// Runs on threadForDeleted and drains the checked rows the same way as BatchPublishi. Each
 		/// reply is a '|'-separated string whose first field is a code. For example, "4|3|12.50"
 		/// removes the row and reports 3 deleted and a refund of 12, because the cast truncates.
-		/// Only codes 1, 4 and 5 remove the row. A code outside 0 to 5 produces no message.
+		/// Only codes 1, 4 and 5 remove the row, on the UI thread. A post that fails counts as code
+		/// 0. A code outside 0 to 5 produces no message.
 		/// </summary>
 		private void DeleteSelected() {
-			while (this.lvNF.CheckedItems.Count > 0) {
-				long taskConfigID = long.Parse(FormPool.TaskManage.lvNF.CheckedItems[0].SubItems[1].Text);
-				FormPool.TaskManage.lvNF.CheckedItems[0].Checked = false;
-				string result = UI.BLL.BLLDeleteTaskConfig.Go(taskConfigID);
+			while ((int)this.lvNF.Invoke(new Func<int>(() => this.lvNF.CheckedItems.Count)) > 0) {
+				long taskConfigID = (long)this.lvNF.Invoke(new Func<long>(() => {
+					ListViewItem item = this.lvNF.CheckedItems[0];
+					item.Checked = false;
+					return long.Parse(item.SubItems[1].Text);
+				}));
+				string result = UI.BLL.BLLDeleteTaskConfig.Go(taskConfigID) ?? "0";
 				string[] info = result.Split(new char[]{
 					'|'
 				});
@@ -226,7 +234,7 @@ namespace UI {
 						});
 						break;
 					case "1":
-						this.RemoveByTaskConfigID(taskConfigID);
+						this.lvNF.Invoke(new Action<long>(this.RemoveByTaskConfigID), new object[]{ taskConfigID });
 						this.statusStrip1.Invoke(d, new object[]{
 							DateTime.Now.ToString() + "任务" + taskConfigID + "删除成功"
 						});
@@ -242,13 +250,13 @@ namespace UI {
 						});
 						break;
 					case "4":
-						this.RemoveByTaskConfigID(taskConfigID);
+						this.lvNF.Invoke(new Action<long>(this.RemoveByTaskConfigID), new object[]{ taskConfigID });
 						this.statusStrip1.Invoke(d, new object[]{
 							DateTime.Now.ToString() + "任务" + taskConfigID + "删除成功，本次共删除未被接的数量" + info[1] + "个，共计成功退回" + (int)decimal.Parse(info[2]) + "刀币"
 						});
 						break;
 					case "5":
-						this.RemoveByTaskConfigID(taskConfigID);
+						this.lvNF.Invoke(new Action<long>(this.RemoveByTaskConfigID), new object[]{ taskConfigID });
 						this.statusStrip1.Invoke(d, new object[]{
 							DateTime.Now.ToString() + "任务" + taskConfigID + "删除成功，本次共删除未被接的数量" + info[2] + "个，共计成功退回" + (int)decimal.Parse(info[3]) + "刀币，其中有" + info[1] + "个，无被删除"
 						});
@@ -760,13 +768,15 @@ namespace UI {
 		}
 
 		/// <summary>
-		/// Loops until it is aborted. The interval is read in minutes: 5 gives 5 × 60 × 1000 =
-		/// 300000 ms between searches.
+		/// Loops until it is aborted. The interval is read in minutes and waited one minute at a
+		/// time: 5 gives 5 waits of 60 × 1000 ms between searches.
 		/// </summary>
 		private void Refresh() {
 			while (true) {
 				UI.BLL.BLLSearchTaskConfigList.Go();
-				Thread.Sleep((int)this.nudIntervalTimeForSearchTask.Value * 60 * 1000);
+				for (int minutes = (int)this.nudIntervalTimeForSearchTask.Value; minutes > 0; minutes--) {
+					Thread.Sleep(60 * 1000);
+				}
 			}
 		}
 
