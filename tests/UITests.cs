@@ -120,10 +120,28 @@ namespace Tests
 
                 Handler.Call(wang, "tsmi_DeleteWangAccount_Click");
                 Assert.Empty(list.Items);
+                Handler.Call(wang, "tsmi_DeleteWangAccount_Click");
+                Handler.Call(wang, "tsmi_updateWangAccount_Click");
+                Handler.Field<Button>(wang, "btn_updateWangAccount").PerformClick();
                 main.tsmiWangWangGuanLi_Click(null, null);
                 Assert.Null(Tab(main, "旺旺管理"));
             }
             main.Close();
+        }
+
+        [Fact]
+        public void ClosingATabWhoseFormAsksToStayKeepsIt()
+        {
+            using (Form host = new Form())
+            {
+                MyControl.MyTabControl tabs = new MyControl.MyTabControl();
+                host.Controls.Add(tabs);
+                Form kept = new Form { Tag = "true" };
+                tabs.AddTab("kept", kept);
+                host.Show();
+                Handler.Call(tabs, "lblClose_Click", Handler.Field<FlowLayoutPanel>(tabs, "flpTop").Controls[0].Controls[1], EventArgs.Empty);
+                Assert.False(kept.IsDisposed);
+            }
         }
 
         [Fact]

@@ -178,6 +178,10 @@ namespace UI
         #region 删除此行
         private void tsmi_DeleteWangAccount_Click(object sender, EventArgs e)
         {
+            if (rows >= lvWangAccount.Items.Count)
+            {
+                return;
+            }
             SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@ID", lvWangAccount.Items[rows].SubItems[0].Text.Trim()) };
             if (SQLiteDBHelper.ExecuteNonQuery("delete from WangWang where ID=@ID", parameters) == 1)
             {
@@ -222,6 +226,15 @@ namespace UI
                 if (AccountExits_ForUpdate(txtWangName.Text.Trim(), txtPassword.Text.Trim()) == true)
                 {
                     MessageBox.Show("修改前后一致，修改失败");
+                    return;
+                }
+                if (rows >= lvWangAccount.Items.Count)
+                {
+                    return;
+                }
+                if (txtWangName.Text.Trim() != lvWangAccount.Items[rows].SubItems[1].Text && AccountExits_ForAdd(txtWangName.Text.Trim()) == true)
+                {
+                    MessageBox.Show("该账户已经存在，修改失败");
                     return;
                 }
 

@@ -236,14 +236,15 @@ namespace MyControl
                 {
                     int index = (i - 1) / 2;
                     Form frm = panCont.Controls[i] as Form;
-                    frm.Close();
-                    frm.Dispose();
                     if (frm.Tag != null && bool.Parse(frm.Tag.ToString()))
                     {
                         return;
                     }
+                    frm.Close();
+                    frm.Dispose();
                     string temp = flpTop.Controls[i].Controls[0].Text;
                     flpTop.Controls.RemoveAt(i);
+                    lbl.Font.Dispose();
                     for (int j = 0; j < scanedPath.Count; j++)
                     {
                         if (scanedPath[j] == temp)
