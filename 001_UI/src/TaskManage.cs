@@ -128,11 +128,7 @@ namespace UI {
 		/// </summary>
 		private void BatchPublishi() {
 			while ((int)this.lvNF.Invoke(new Func<int>(() => this.lvNF.CheckedItems.Count)) > 0) {
-				bool firstSuccess = UI.BLL.BLLCopyTaskConfig.Go((long)this.lvNF.Invoke(new Func<long>(() => {
-					ListViewItem item = this.lvNF.CheckedItems[0];
-					item.Checked = false;
-					return long.Parse(item.SubItems[1].Text);
-				})));
+				bool firstSuccess = UI.BLL.BLLCopyTaskConfig.Go((long)this.lvNF.Invoke(new Func<long>(this.UncheckFirstChecked)));
 				int result = firstSuccess ? FormPool.PublishTaskForm.PrepareSubmitForBatch() : 0;
 				if (result != 0) {
 					if (result == 1) {
@@ -215,11 +211,7 @@ namespace UI {
 		/// </summary>
 		private void DeleteSelected() {
 			while ((int)this.lvNF.Invoke(new Func<int>(() => this.lvNF.CheckedItems.Count)) > 0) {
-				long taskConfigID = (long)this.lvNF.Invoke(new Func<long>(() => {
-					ListViewItem item = this.lvNF.CheckedItems[0];
-					item.Checked = false;
-					return long.Parse(item.SubItems[1].Text);
-				}));
+				long taskConfigID = (long)this.lvNF.Invoke(new Func<long>(this.UncheckFirstChecked));
 				string result = UI.BLL.BLLDeleteTaskConfig.Go(taskConfigID) ?? "0";
 				string[] info = result.Split(new char[]{
 					'|'
@@ -778,6 +770,15 @@ namespace UI {
 					Thread.Sleep(60 * 1000);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Runs on the UI thread for the batches: unchecks the first checked row and returns its ID.
+		/// </summary>
+		private long UncheckFirstChecked() {
+			ListViewItem item = this.lvNF.CheckedItems[0];
+			item.Checked = false;
+			return long.Parse(item.SubItems[1].Text);
 		}
 
 		/// <summary>
