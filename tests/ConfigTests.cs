@@ -83,7 +83,7 @@ namespace Tests
             using (Main main = new Main())
             {
                 Assert.Contains("更新配置文件失败，请检查网络连接", UpdateConfig(main));
-                Assert.False(BLLGetServer.Servers[0].CanUser);
+                Assert.False(BLLGetServer.Servers[0].CanUse);
                 Assert.Equal("|||||", ConfigFileVersion.GetConfigFileVersion());
             }
         }

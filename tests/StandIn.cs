@@ -106,7 +106,7 @@ namespace Tests
             MySession.QQNumber = qq;
             MySession.LoginPassword = password;
             BLLGetServer.Servers.Clear();
-            BLLGetServer.Servers.Add(new UI.Mod.Server { Host = Host, CanUser = true });
+            BLLGetServer.Servers.Add(new UI.Mod.Server { Host = Host, CanUse = true });
             SQLiteDBHelper.DbFile = Path.Combine(Path.GetTempPath(), "ui-test-" + Guid.NewGuid().ToString("N") + ".db");
         }
     }

@@ -18,7 +18,7 @@ namespace UI
 		private Thread Countdown;
 		private Thread DisplayNotice;
 		private string SessionID;
-		private int lasteTime;
+		private int timeLeft;
         private IContainer components;
 		private System.Windows.Forms.Label lblMessage;
 		private System.Windows.Forms.LinkLabel lblRefresh;
@@ -29,20 +29,20 @@ namespace UI
             this.Countdown = null;
             this.DisplayNotice = null;
             this.SessionID = "";
-            this.lasteTime = 30;
+            this.timeLeft = 30;
             this.components = null;
             this.InitializeComponent();
 		}
 
-		public Captcha(int lasteTime)
+		public Captcha(int timeLeft)
 		{
             this.Countdown = null;
             this.DisplayNotice = null;
             this.SessionID = "";
-            this.lasteTime = 30;
+            this.timeLeft = 30;
             this.components = null;
             this.InitializeComponent();
-            this.lasteTime = lasteTime;
+            this.timeLeft = timeLeft;
 		}
 
 		public Captcha(string sessionID)
@@ -50,21 +50,21 @@ namespace UI
             this.Countdown = null;
             this.DisplayNotice = null;
             this.SessionID = "";
-            this.lasteTime = 30;
+            this.timeLeft = 30;
             this.components = null;
             this.InitializeComponent();
             this.SessionID = sessionID;
 		}
 
-		public Captcha(int lasteTime, string title)
+		public Captcha(int timeLeft, string title)
 		{
             this.Countdown = null;
             this.DisplayNotice = null;
             this.SessionID = "";
-            this.lasteTime = 30;
+            this.timeLeft = 30;
             this.components = null;
             this.InitializeComponent();
-            this.lasteTime = lasteTime;
+            this.timeLeft = timeLeft;
             this.lblTitle.Text = title;
 		}
 
@@ -73,23 +73,23 @@ namespace UI
             this.Countdown = null;
             this.DisplayNotice = null;
             this.SessionID = "";
-            this.lasteTime = 30;
+            this.timeLeft = 30;
             this.components = null;
             this.InitializeComponent();
             this.SessionID = sessionID;
             this.lblTitle.Text = title;
 		}
 
-		public Captcha(string sessionID, int lasteTime, string title)
+		public Captcha(string sessionID, int timeLeft, string title)
 		{
             this.Countdown = null;
             this.DisplayNotice = null;
             this.SessionID = "";
-            this.lasteTime = 30;
+            this.timeLeft = 30;
             this.components = null;
             this.InitializeComponent();
             this.SessionID = sessionID;
-            this.lasteTime = lasteTime;
+            this.timeLeft = timeLeft;
             this.lblTitle.Text = title;
 		}
 
@@ -105,7 +105,7 @@ namespace UI
                 this.lblTitle.Text = "必须是4位的字母或数字";
                 this.lblTitle.ForeColor = Color.Red;
                 this.txtInput.Focus();
-                this.DisplayNotice = new Thread(new ThreadStart(this.DispalyNotice_Run));
+                this.DisplayNotice = new Thread(new ThreadStart(this.DisplayNotice_Run));
                 this.DisplayNotice.Start();
 			}
 		}
@@ -145,7 +145,7 @@ namespace UI
 			}
 		}
 
-		private void DispalyNotice_Run()
+		private void DisplayNotice_Run()
 		{
 			int count = 0;
 			DelVoidInt changeState = new DelVoidInt(this.ChangeState);
@@ -261,7 +261,7 @@ namespace UI
 
 		private void lblMessage_Invoke()
 		{
-			this.lblMessage.Text = "请输入验证码 " + this.lasteTime + "秒后失败";
+			this.lblMessage.Text = "请输入验证码 " + this.timeLeft + "秒后失败";
 		}
 
 		private void lblRefresh_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -274,10 +274,10 @@ namespace UI
 		private void ShowCountdownMessage()
 		{
             DelVoid invoke = new DelVoid(this.lblMessage_Invoke);
-			while ((this.lasteTime > 0) && this.lblMessage.IsHandleCreated)
+			while ((this.timeLeft > 0) && this.lblMessage.IsHandleCreated)
 			{
                 this.lblMessage.Invoke(invoke);
-				this.lasteTime--;
+				this.timeLeft--;
 				Thread.Sleep(0x3e8);
 			}
             if (this.IsHandleCreated)

@@ -56,7 +56,7 @@ namespace UI
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 MessageBox.Show("网络错误，请稍后再试");
                 return;
             }

@@ -46,7 +46,7 @@ namespace UI
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 throw;
             }
             string[] versions = response.Split(new[] { '|' });

@@ -2,7 +2,7 @@
  * Picks a chat account stored in the local SQLite WangWang table for the current QQ number, and
  * tracks how often each has been used to favourite a shop or a product. Both lookups scan rows
  * newest ID first and stop at the first whose shop count or product count is below 5.
- * GetWangAccount stores the chosen ID in NowTask.WangAccounID, which UpdateEnshrineNum later uses
+ * GetWangAccount stores the chosen ID in NowTask.WangAccountID, which UpdateEnshrineNum later uses
  * to add to that row's counts, so it must run first. wangAccount picks no account and only sets
  * the TaskThread flags saying which kind of favouriting is still allowed.
  */
@@ -29,7 +29,7 @@ namespace UI
                 // chosen.
                 if (num < 5 || num2 < 5)
                 {
-                    NowTask.WangAccounID = dataRow["ID"].ToString().Trim();
+                    NowTask.WangAccountID = dataRow["ID"].ToString().Trim();
                     return dataRow["Account"].ToString().Trim() + "|" + dataRow["Password"].ToString().Trim();
                 }
             }
@@ -62,7 +62,7 @@ namespace UI
 				EnshrineProduct.ToString(),
 				" where ID=@ID and QQNumber=@QQNumber"
 			});
-            SQLiteDBHelper.ExecuteNonQuery(cmdText, new SQLiteParameter[] { new SQLiteParameter("@ID", NowTask.WangAccounID), new SQLiteParameter("@QQNumber", MySession.QQNumber) });
+            SQLiteDBHelper.ExecuteNonQuery(cmdText, new SQLiteParameter[] { new SQLiteParameter("@ID", NowTask.WangAccountID), new SQLiteParameter("@QQNumber", MySession.QQNumber) });
         }
 
         public bool wangAccount()

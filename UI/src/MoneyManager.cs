@@ -206,7 +206,7 @@ namespace UI
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 response = null;
             }
 			DelVoidString invoke = new DelVoidString(MoneyInfo_Invoke);

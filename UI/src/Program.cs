@@ -39,7 +39,7 @@ namespace UI
             MySession.LoginPassword = session[3];
             for (int i = 5; i < session.Length; i++)
             {
-                BLLGetServer.Servers.Add(new Mod.Server { Host = session[i], CanUser = true });
+                BLLGetServer.Servers.Add(new Mod.Server { Host = session[i], CanUse = true });
             }
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);

@@ -358,7 +358,7 @@ namespace UI {
 			try {
 				return Http.Post(server.Host + "ashxs/PublishTask.ashx", ref postdata).Split('|');
 			} catch (Exception) {
-				server.CanUser = false;
+				server.CanUse = false;
 				return null;
 			}
 		}

@@ -46,7 +46,7 @@ namespace UI
             {
                 MessageBox.Show("宝贝链接不得为空");
             }
-            else if (this.ValidateDate1(this.txt_ProductLink.Text.Trim()))
+            else if (this.ValidateUrl(this.txt_ProductLink.Text.Trim()))
             {
                 this.btn_SelectPutawayTime.Enabled = false;
                 this.lblMessage.Text = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "正在查询，请稍后...";
@@ -228,7 +228,7 @@ namespace UI
             this.lblMessage.Text = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "正在查询，请稍后...";
         }
 
-        public bool ValidateDate1(string input)
+        public bool ValidateUrl(string input)
         {
             // Needs the text to begin with http or https, then at least one dot-separated host
             // label; the remainder is optional.

@@ -77,7 +77,7 @@ namespace UI {
 		/// Mouse position, in list coordinates, of the last left click. Used to tell whether the
 		/// click landed on a row's expand area in column 0.
 		/// </summary>
-		private Point m_MBRpt;
+		private Point mouseDownPoint;
 
 		private NumericUpDown nudIntervalTimeForSearchTask;
 
@@ -104,7 +104,7 @@ namespace UI {
 		/// character that sorting strips or replaces. It starts at 11, the scheduled-time column,
 		/// whose header ends in a down arrow to match the initial Descending order.
 		/// </summary>
-		private int sortColumnInex = 11;
+		private int sortColumnIndex = 11;
 
 		private SortOrder sortDirect = SortOrder.Descending;
 
@@ -126,7 +126,7 @@ namespace UI {
 		/// waits one second, and any other value stops the batch. Afterwards it refreshes the timer
 		/// and the list and restores the publish button's text.
 		/// </summary>
-		private void BatchPublishi() {
+		private void BatchPublish() {
 			while ((int)this.lvNF.Invoke(new Func<int>(() => this.lvNF.CheckedItems.Count)) > 0) {
 				bool firstSuccess = UI.BLL.BLLCopyTaskConfig.Go((long)this.lvNF.Invoke(new Func<long>(this.UncheckFirstChecked)));
 				int result = firstSuccess ? FormPool.PublishTaskForm.PrepareSubmitForBatch() : 0;
@@ -203,7 +203,7 @@ namespace UI {
 		}
 
 		/// <summary>
-		/// Runs on threadForDeleted and drains the checked rows the same way as BatchPublishi. Each
+		/// Runs on threadForDeleted and drains the checked rows the same way as BatchPublish. Each
 		/// reply is a '|'-separated string whose first field is a code. For example, "4|3|12.50"
 		/// removes the row and reports 3 deleted and a refund of 12, because the cast truncates.
 		/// Only codes 1, 4 and 5 remove the row, on the UI thread. A post that fails counts as code
@@ -641,12 +641,12 @@ namespace UI {
 					MySorterStr ss = new MySorterStr();
 					ss.SortColumn = e.Column;
 					this.lvNF.ListViewItemSorter = ss;
-					if (e.Column != this.sortColumnInex) {
+					if (e.Column != this.sortColumnIndex) {
 						this.sortDirect = (ss.SortOrder = SortOrder.Ascending);
 						ColumnHeader colH = this.lvNF.Columns[e.Column];
 						colH.Text += "↑";
-						string text = this.lvNF.Columns[this.sortColumnInex].Text;
-						this.lvNF.Columns[this.sortColumnInex].Text = text.Substring(0, text.Length - 1);
+						string text = this.lvNF.Columns[this.sortColumnIndex].Text;
+						this.lvNF.Columns[this.sortColumnIndex].Text = text.Substring(0, text.Length - 1);
 					} else if (this.sortDirect == SortOrder.Descending) {
 						this.sortDirect = (ss.SortOrder = SortOrder.Ascending);
 						string text = this.lvNF.Columns[e.Column].Text;
@@ -659,7 +659,7 @@ namespace UI {
 					this.lvNF.Sort();
 					// Sorting moves rows, so column 0 is renumbered from 1 in the new order.
 					this.ResetIndex();
-					this.sortColumnInex = e.Column;
+					this.sortColumnIndex = e.Column;
 					break;
 				// The scheduled-time column sorts by date with the same arrow rules. Clicks on any
 				// other column only collapse the rows.
@@ -667,12 +667,12 @@ namespace UI {
 					MySorterDate sd = new MySorterDate();
 					sd.SortColumn = e.Column;
 					this.lvNF.ListViewItemSorter = sd;
-					if (e.Column != this.sortColumnInex) {
+					if (e.Column != this.sortColumnIndex) {
 						this.sortDirect = (sd.SortOrder = SortOrder.Ascending);
 						ColumnHeader colH = this.lvNF.Columns[e.Column];
 						colH.Text += "↑";
-						string text = this.lvNF.Columns[this.sortColumnInex].Text;
-						this.lvNF.Columns[this.sortColumnInex].Text = text.Substring(0, text.Length - 1);
+						string text = this.lvNF.Columns[this.sortColumnIndex].Text;
+						this.lvNF.Columns[this.sortColumnIndex].Text = text.Substring(0, text.Length - 1);
 					} else {
 						if (this.sortDirect == SortOrder.Descending) {
 							this.sortDirect = (sd.SortOrder = SortOrder.Ascending);
@@ -686,7 +686,7 @@ namespace UI {
 					}
 					this.lvNF.Sort();
 					this.ResetIndex();
-					this.sortColumnInex = e.Column;
+					this.sortColumnIndex = e.Column;
 					break;
 			}
 		}
@@ -714,9 +714,9 @@ namespace UI {
 		/// </summary>
 		private void lvNF_MouseDown(object sender, MouseEventArgs e) {
 			if (e.Button == MouseButtons.Left) {
-				this.m_MBRpt = this.lvNF.PointToClient(Control.MousePosition);
-				ListViewItem item = this.lvNF.GetItemAt(this.m_MBRpt.X, this.m_MBRpt.Y);
-				if (item != null && (item.Tag == null && item.SubItems[0].Text.Trim() != "") && this.m_MBRpt.X < this.lvNF.Columns[0].Width && this.m_MBRpt.X > 20) {
+				this.mouseDownPoint = this.lvNF.PointToClient(Control.MousePosition);
+				ListViewItem item = this.lvNF.GetItemAt(this.mouseDownPoint.X, this.mouseDownPoint.Y);
+				if (item != null && (item.Tag == null && item.SubItems[0].Text.Trim() != "") && this.mouseDownPoint.X < this.lvNF.Columns[0].Width && this.mouseDownPoint.X > 20) {
 					if (item.ImageIndex == 0) {
 						item.ImageIndex = 1;
 						UI.BLL.BLLExpandChildTask.Go(item);
@@ -874,7 +874,7 @@ namespace UI {
 
 		/// <summary>
 		/// Publishing starts only when the BatchSetConfig dialog returns OK. The button text set
-		/// here is restored at the end of BatchPublishi.
+		/// here is restored at the end of BatchPublish.
 		/// </summary>
 		private void tsmiRePublishSelected_Click(object sender, EventArgs e) {
 			for (int i = 0; i < this.lvNF.Items.Count; i++) {
@@ -888,7 +888,7 @@ namespace UI {
 			this.bsc = new BatchSetConfig();
 			if (this.bsc.ShowDialog() == DialogResult.OK) {
 				FormPool.PublishTaskForm.btnSubmitTask.Text = "发布中...";
-				this.threadForPublish = new Thread(new ThreadStart(this.BatchPublishi));
+				this.threadForPublish = new Thread(new ThreadStart(this.BatchPublish));
 				this.threadForPublish.Start();
 			}
 		}

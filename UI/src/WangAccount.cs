@@ -17,11 +17,11 @@ namespace UI
         }
         #endregion
 
-        #region 判断账户是否存在(AccountExits_ForAdd)--用于添加
+        #region 判断账户是否存在(AccountExists_ForAdd)--用于添加
         /// <summary>
         /// 判断账户是否存在
         /// </summary>
-        private bool AccountExits_ForAdd(string Account)
+        private bool AccountExists_ForAdd(string Account)
         {
             SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@Account", Account), new SQLiteParameter("@QQNumber", MySession.QQNumber) };
             if (SQLiteDBHelper.ExecuteScalar("select Account from WangWang where Account=@Account and QQNumber=@QQNumber", parameters) == null)
@@ -32,11 +32,11 @@ namespace UI
         }
         #endregion
 
-        #region 判断账户是否存在(AccountExits_ForUpdate)--用于修改
+        #region 判断账户是否存在(AccountExists_ForUpdate)--用于修改
         /// <summary>
         /// 判断账户是否存在
         /// </summary>
-        private bool AccountExits_ForUpdate(string Account, string Pwd)
+        private bool AccountExists_ForUpdate(string Account, string Pwd)
         {
             SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@Account", Account), new SQLiteParameter("@QQNumber", MySession.QQNumber) };
             DataTable dt =SQLiteDBHelper.ExecuteDataTable("select Account,Password from WangWang where Account=@Account and QQNumber=@QQNumber", parameters);
@@ -85,7 +85,7 @@ namespace UI
         {
             if (txtWangName.Text.Trim() != "" && txtPassword.Text.Trim() != "")
             {
-                if (AccountExits_ForAdd(txtWangName.Text.Trim()) == true)
+                if (AccountExists_ForAdd(txtWangName.Text.Trim()) == true)
                 {
                     MessageBox.Show("该账户已经存在，添加失败");
                     return;
@@ -223,7 +223,7 @@ namespace UI
         {
             if (txtWangName.Text.Trim() != "" && txtPassword.Text.Trim() != "")
             {
-                if (AccountExits_ForUpdate(txtWangName.Text.Trim(), txtPassword.Text.Trim()) == true)
+                if (AccountExists_ForUpdate(txtWangName.Text.Trim(), txtPassword.Text.Trim()) == true)
                 {
                     MessageBox.Show("修改前后一致，修改失败");
                     return;
@@ -232,7 +232,7 @@ namespace UI
                 {
                     return;
                 }
-                if (txtWangName.Text.Trim() != lvWangAccount.Items[rows].SubItems[1].Text && AccountExits_ForAdd(txtWangName.Text.Trim()) == true)
+                if (txtWangName.Text.Trim() != lvWangAccount.Items[rows].SubItems[1].Text && AccountExists_ForAdd(txtWangName.Text.Trim()) == true)
                 {
                     MessageBox.Show("该账户已经存在，修改失败");
                     return;

@@ -7,7 +7,7 @@ namespace LoginTORBETRO.Lib
         SW_MAX = 11,
         SW_MAXIMIZE = 3,
         SW_MINIMIZE = 6,
-        SW_NOrmAL = 1,
+        SW_NORMAL = 1,
         SW_RESTORE = 9,
         SW_SHOW = 5,
         SW_SHOWDEFAULT = 10,
@@ -16,6 +16,6 @@ namespace LoginTORBETRO.Lib
         SW_SHOWMINNOACTIVE = 7,
         SW_SHOWNA = 8,
         SW_SHOWNOACTIVATE = 4,
-        SW_SHOWNOrmAL = 1
+        SW_SHOWNORMAL = 1
     }
 }

@@ -35,7 +35,7 @@ namespace UI.BLL
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 return false;
             }
             if (response.Length == 0)

@@ -38,8 +38,8 @@ namespace UI.BLL
             }
             catch (Exception)
             {
-                // On a failed post, sets this server's CanUser to false before giving up.
-                server.CanUser = false;
+                // On a failed post, sets this server's CanUse to false before giving up.
+                server.CanUse = false;
                 MessageBox.Show("网络错误");
                 return;
             }

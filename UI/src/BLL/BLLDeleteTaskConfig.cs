@@ -30,7 +30,7 @@ namespace UI.BLL
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 MessageBox.Show("网络错误，无法执行删除", "提示", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 return;
             }
@@ -86,7 +86,7 @@ namespace UI.BLL
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 return null;
             }
         }

@@ -23,7 +23,7 @@ namespace UI.BLL
 			}
 			catch (Exception)
 			{
-				server.CanUser = false;
+				server.CanUse = false;
 				MessageBox.Show("展开详细信息失败，请检查网络连接");
 				return;
 			}

@@ -26,7 +26,7 @@ namespace UI.BLL
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 response = null;
             }
             if (response == null)

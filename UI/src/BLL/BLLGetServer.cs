@@ -18,7 +18,7 @@ namespace UI.BLL
         {
             foreach (Server server in Servers)
             {
-                if (server.CanUser)
+                if (server.CanUse)
                 {
                     return server;
                 }

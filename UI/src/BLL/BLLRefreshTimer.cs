@@ -27,7 +27,7 @@ namespace UI.BLL
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 MessageBox.Show("网络错误，刷新信息失败");
                 return;
             }

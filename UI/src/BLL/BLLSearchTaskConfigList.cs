@@ -33,7 +33,7 @@ namespace UI.BLL
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 isSearching = false;
                 MessageBox.Show("查询任务失败，请检查网络连接");
                 return;

@@ -27,7 +27,7 @@ namespace UI.BLL
 			}
 			catch (Exception)
 			{
-				server.CanUser = false;
+				server.CanUse = false;
 				MessageBox.Show("出现错误，请稍后再试");
 				return;
 			}

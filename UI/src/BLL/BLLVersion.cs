@@ -23,7 +23,7 @@ namespace UI.BLL
             }
             catch (Exception)
             {
-                server.CanUser = false;
+                server.CanUse = false;
                 return;
             }
             if (new Version(response.Trim()) > typeof(BLLVersion).Assembly.GetName().Version)

@@ -6,7 +6,7 @@ namespace UI.Hib
     public class NowTask
     {
         public static long TaskID = 0L;
-        public static string WangAccounID = "";
+        public static string WangAccountID = "";
         public static long WorkHistoryID = 0L;
     }
 }

@@ -3,6 +3,6 @@ namespace UI.Mod
     public class Server
     {
         public string Host;
-        public bool CanUser;
+        public bool CanUse;
     }
 }

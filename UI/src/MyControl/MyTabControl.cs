@@ -110,7 +110,7 @@ namespace MyControl
             SetSpliterColor();
         }
 
-        private void Display_Previosu()
+        private void Display_Previous()
         {
             for (int i = 0; i < flpTop.Controls.Count; i++)
             {
@@ -254,7 +254,7 @@ namespace MyControl
                             {
                                 if (scanedPath.Count > 0)
                                 {
-                                    Display_Previosu();
+                                    Display_Previous();
                                 }
                                 else
                                 {
