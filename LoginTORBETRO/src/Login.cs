@@ -18,8 +18,8 @@ namespace LoginTORBETRO
     {
         private CheckBox cbRememberPassword;
         private IContainer components = null;
-        private Thread go;
-        private int i = 0;
+        private Thread checkUpdateThread;
+        private int failedLoads = 0;
         private Thread loadDataThread;
         public string loginName;
         private Thread loginThread;
@@ -35,8 +35,7 @@ namespace LoginTORBETRO
 
         private void cbAutoLogin_Click(object sender, HtmlElementEventArgs e)
         {
-            bool flag = GetElementByID("cbAutoLogin").GetAttribute("checked") == "True";
-            if (flag)
+            if (GetElementByID("cbAutoLogin").GetAttribute("checked") == "True")
             {
                 GetElementByID("cbRember").SetAttribute("checked", "true");
             }
@@ -76,22 +75,17 @@ namespace LoginTORBETRO
             {
                 if (update.IsUpdate)
                 {
-                    string str = Application.StartupPath.Replace("program", "");
                     Process process = new Process
                     {
                         StartInfo =
                         {
                             FileName=  "torbetro.Update.exe",
-                            WorkingDirectory = str,
+                            WorkingDirectory = Application.StartupPath.Replace("program", ""),
                              CreateNoWindow = true
                         }
                     };
                     process.Start();
                     flag = true;
-                }
-                else
-                {
-                    flag = false;
                 }
             }
             catch (Exception exception)
@@ -112,9 +106,9 @@ namespace LoginTORBETRO
             catch (Exception)
             {
             }
-            if ((this.go != null) && (this.go.ThreadState != System.Threading.ThreadState.Aborted))
+            if ((this.checkUpdateThread != null) && (this.checkUpdateThread.ThreadState != System.Threading.ThreadState.Aborted))
             {
-                this.go.Abort();
+                this.checkUpdateThread.Abort();
             }
             if ((this.loadDataThread != null) && (this.loadDataThread.ThreadState != System.Threading.ThreadState.Aborted))
             {
@@ -148,9 +142,9 @@ namespace LoginTORBETRO
             return (this.webBrowser1.Invoke(method, new object[] { tagName }) as HtmlElement);
         }
 
-        private HtmlElement GetElementByTagName_Invoke(string id)
+        private HtmlElement GetElementByTagName_Invoke(string tagName)
         {
-            return this.webBrowser1.Document.GetElementsByTagName(id)[0];
+            return this.webBrowser1.Document.GetElementsByTagName(tagName)[0];
         }
 
         private void heLogin_Click(object sender, HtmlElementEventArgs e)
@@ -286,30 +280,30 @@ namespace LoginTORBETRO
             {
                 FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 StreamReader reader = new StreamReader(stream);
-                string str2 = reader.ReadLine();
-                if (str2 != null)
+                string line = reader.ReadLine();
+                if (line != null)
                 {
-                    this.GetElementByID("txtLoginName").SetAttribute("value", str2);
-                    str2 = reader.ReadLine();
-                    if ((str2 != null) && !str2.Contains("-"))
+                    this.GetElementByID("txtLoginName").SetAttribute("value", line);
+                    line = reader.ReadLine();
+                    if ((line != null) && !line.Contains("-"))
                     {
                         try
                         {
-                            this.GetElementByID("txtLoginPassword").SetAttribute("value", Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(str2), null, DataProtectionScope.CurrentUser)));
+                            this.GetElementByID("txtLoginPassword").SetAttribute("value", Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(line), null, DataProtectionScope.CurrentUser)));
                         }
                         catch (Exception e) when (e is FormatException || e is CryptographicException)
                         {
                             // No password kept, or one kept as plain text before: it is typed again.
                         }
-                        str2 = reader.ReadLine();
-                        if (str2 != null)
+                        line = reader.ReadLine();
+                        if (line != null)
                         {
-                            if (!bool.Parse(str2))
+                            if (!bool.Parse(line))
                             {
                                 this.GetElementByID("cbRember").SetAttribute("checked", "");
                             }
-                            str2 = reader.ReadLine();
-                            if ((str2 != null) && bool.Parse(str2))
+                            line = reader.ReadLine();
+                            if ((line != null) && bool.Parse(line))
                             {
                                 this.GetElementByID("cbAutoLogin").SetAttribute("checked", "true");
                             }
@@ -332,14 +326,14 @@ namespace LoginTORBETRO
             try
             {
                 this.server = new PasswordHelper().Decrypt(Http.Get(Properties.Settings.Default.ConfigAddress)).Split(new char[] { ',' });
-                int num = BLLGetServerNetworkSpeed.Go(this.server[0]);
+                int fastestTime = BLLGetServerNetworkSpeed.Go(this.server[0]);
                 this.mostSpeedIndex = 0;
                 for (int i = 1; i < this.server.Length; i++)
                 {
-                    int num3 = BLLGetServerNetworkSpeed.Go(this.server[i]);
-                    if (num3 < num)
+                    int time = BLLGetServerNetworkSpeed.Go(this.server[i]);
+                    if (time < fastestTime)
                     {
-                        num = num3;
+                        fastestTime = time;
                         this.mostSpeedIndex = i;
                     }
                 }
@@ -366,7 +360,7 @@ namespace LoginTORBETRO
 
         private void webBrowser1_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            if (this.i < 2)
+            if (this.failedLoads < 2)
             {
                 if (!webBrowser1.Document.Body.InnerText.Contains("无法显示"))
                 {
@@ -374,14 +368,14 @@ namespace LoginTORBETRO
                     webBrowser1.Document.GetElementsByTagName("button")[0].Click += new HtmlElementEventHandler(heLogin_Click);
                     webBrowser1.Document.GetElementById("cbAutoLogin").Click += new HtmlElementEventHandler(cbAutoLogin_Click);
                     loadData();
-                    go = new Thread(CheckUpdate);
-                    go.Start();
+                    checkUpdateThread = new Thread(CheckUpdate);
+                    checkUpdateThread.Start();
                 }
                 else
                 {
                     new ClearBrowserCache().Execute();
                     webBrowser1.Url = new Uri(server[mostSpeedIndex] + "ad.aspx?t=" + DateTime.Now.ToString("yyyyMMddHHmmss"));
-                    i++;
+                    failedLoads++;
                 }
             }
         }

@@ -26,7 +26,6 @@ namespace LoginTORBETRO
                         {
                             return true;
                         }
-                        string file = p.MainModule.FileName.ToString();
                     }
                     catch (Exception)
                     {
@@ -51,10 +50,10 @@ namespace LoginTORBETRO
         {
             try
             {
-                bool ret=true;
-                mutex = new Mutex(true, "loginTORBETRO.exe", out ret);
+                bool createdNew;
+                mutex = new Mutex(true, "loginTORBETRO.exe", out createdNew);
 
-                if (!ret)
+                if (!createdNew)
                 {
                     MessageBox.Show("已经运行");
                     return;

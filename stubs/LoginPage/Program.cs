@@ -15,9 +15,9 @@ namespace LoginPage
         [STAThread]
         static void Main(string[] args)
         {
-            bool ret;
-            LoginTORBETRO.Program.mutex = new Mutex(true, "loginTORBETRO.exe", out ret);
-            if (!ret)
+            bool createdNew;
+            LoginTORBETRO.Program.mutex = new Mutex(true, "loginTORBETRO.exe", out createdNew);
+            if (!createdNew)
             {
                 MessageBox.Show("已经运行");
                 return;

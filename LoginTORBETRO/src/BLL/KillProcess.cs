@@ -12,7 +12,7 @@ namespace LoginTORBETRO.BLL
             {
                 try
                 {
-                    if (p.MainModule.FileName.ToString().StartsWith(Application.StartupPath, StringComparison.OrdinalIgnoreCase))
+                    if (p.MainModule.FileName.StartsWith(Application.StartupPath, StringComparison.OrdinalIgnoreCase))
                     {
                         if (p.ProcessName.Equals("UI", StringComparison.OrdinalIgnoreCase))
                         {

@@ -5,7 +5,6 @@ using System.IO;
 using System.Threading;
 using System.Text;
 using System.Security.Cryptography;
-using LoginTORBETRO;
 using LoginTORBETRO.Lib;
 
 namespace LoginTORBETRO.BLL
@@ -18,9 +17,8 @@ namespace LoginTORBETRO.BLL
             string result = "";
             string message = "用户名或密码错误，由于系统升级，老用户需要从新注册。给你带来的不便敬请谅解！";
             try {  
-                result
                 //登陆验证
-                = Http.Post(
+                result = Http.Post(
                     Program.WinLogin.server[Program.WinLogin.mostSpeedIndex] + "ashxs/Login.ashx",
                 "key=torbetro&QQNumber=" + Uri.EscapeDataString(Program.WinLogin.loginName) + "&LoginPassword=" + Uri.EscapeDataString(Program.WinLogin.password));
             }
@@ -69,8 +67,8 @@ namespace LoginTORBETRO.BLL
                 {
                    FileStream fs = new FileStream(Application.StartupPath + "\\remember", FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
                     StreamWriter sw = new StreamWriter(fs);
-                    bool rember = bool.Parse(Program.WinLogin.GetElementByID("cbRember").GetAttribute("checked"));
-                    if (rember)
+                    bool remember = bool.Parse(Program.WinLogin.GetElementByID("cbRember").GetAttribute("checked"));
+                    if (remember)
                     {
                         sw.Write(Program.WinLogin.loginName + Environment.NewLine + Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(Program.WinLogin.password), null, DataProtectionScope.CurrentUser)));
                     }
@@ -78,7 +76,7 @@ namespace LoginTORBETRO.BLL
                     {
                         sw.Write(Program.WinLogin.loginName + Environment.NewLine);
                    }
-                    sw.Write(Environment.NewLine + rember.ToString());
+                    sw.Write(Environment.NewLine + remember.ToString());
                     sw.Write(Environment.NewLine + bool.Parse(Program.WinLogin.GetElementByID("cbAutoLogin").GetAttribute("checked")).ToString());
                     sw.Close();
                     fs.Close();  

@@ -27,10 +27,10 @@ namespace LoginTORBETRO.Lib
 
             WebResponse webResp = webRequest.GetResponse();
             Stream webstream = webResp.GetResponseStream();
-            StreamReader writer = new StreamReader(webstream, GetEncoding(webResp));
+            StreamReader reader = new StreamReader(webstream, GetEncoding(webResp));
             
-            string t=writer.ReadToEnd();
-            writer.Close();
+            string t=reader.ReadToEnd();
+            reader.Close();
             webstream.Close();
             return t;
         }
@@ -40,10 +40,10 @@ namespace LoginTORBETRO.Lib
 
             WebResponse webResp = HttpWebRequest.Create(url).GetResponse();
             Stream webstream = webResp.GetResponseStream();
-            StreamReader writer = new StreamReader(webstream, GetEncoding(webResp));
+            StreamReader reader = new StreamReader(webstream, GetEncoding(webResp));
             
-            string t = writer.ReadToEnd();
-            writer.Close();
+            string t = reader.ReadToEnd();
+            reader.Close();
             webstream.Close();
             return t;
         }
@@ -57,17 +57,14 @@ namespace LoginTORBETRO.Lib
                     string[] subAttribute = attribute.Split('=');
                     if (subAttribute[0].Trim().Equals("charset", StringComparison.OrdinalIgnoreCase))
                     {
-                        string val;
-                        if ((val = subAttribute[1].Trim().ToLower()) != null)
+                        string val = subAttribute[1].Trim().ToLower();
+                        if (val == "utf-8")
                         {
-                            if (val == "utf-8")
-                            {
-                                return (Encoding.UTF8);
-                            }  
-                            if (val == "gbk")
-                            {
-                                return (Encoding.GetEncoding("gb2312"));
-                            }  
+                            return Encoding.UTF8;
+                        }
+                        if (val == "gbk")
+                        {
+                            return Encoding.GetEncoding("gb2312");
                         }
                     }
                 }

@@ -17,8 +17,7 @@ namespace LoginTORBETRO.Lib
 
             for (int x = 0; x < pToDecrypt.Length / 2; x++)
             {
-                int i = (Convert.ToInt32(pToDecrypt.Substring(x * 2, 2), 16));
-                inputByteArray[x] = (byte)i;
+                inputByteArray[x] = (byte)Convert.ToInt32(pToDecrypt.Substring(x * 2, 2), 16);
             }
 
             DES.Key = ASCIIEncoding.ASCII.GetBytes(key);
@@ -28,9 +27,7 @@ namespace LoginTORBETRO.Lib
             cs.Write(inputByteArray, 0, inputByteArray.Length);
             cs.FlushFinalBlock();
 
-            StringBuilder ret = new System.Text.StringBuilder();
-            string str = System.Text.Encoding.Default.GetString(ms.ToArray());
-            return str;
+            return Encoding.Default.GetString(ms.ToArray());
         } 
 
         public string Encrypt(string pToEncrypt)
@@ -48,10 +45,7 @@ namespace LoginTORBETRO.Lib
             {
                 ret.AppendFormat("{0:X2}", b);
             }
-            ret.ToString();
-
-            string str = ret.ToString();
-            return str;
+            return ret.ToString();
         }
     }
 }
