@@ -15,54 +15,34 @@ namespace UI
 		private System.Windows.Forms.CheckBox cbNotEnshrine;
 		private System.Windows.Forms.PictureBox pictureBox1;
 		public TextBox txtInput;
-		private Thread Countdown;
-		private Thread DisplayNotice;
-		private string SessionID;
-		private int timeLeft;
-        private IContainer components;
+		private Thread Countdown = null;
+		private Thread DisplayNotice = null;
+		private string SessionID = "";
+		private int timeLeft = 30;
+        private IContainer components = null;
 		private System.Windows.Forms.Label lblMessage;
 		private System.Windows.Forms.LinkLabel lblRefresh;
 		private Label lblTitle;
 
 		public Captcha()
 		{
-            this.Countdown = null;
-            this.DisplayNotice = null;
-            this.SessionID = "";
-            this.timeLeft = 30;
-            this.components = null;
             this.InitializeComponent();
 		}
 
 		public Captcha(int timeLeft)
 		{
-            this.Countdown = null;
-            this.DisplayNotice = null;
-            this.SessionID = "";
-            this.timeLeft = 30;
-            this.components = null;
             this.InitializeComponent();
             this.timeLeft = timeLeft;
 		}
 
 		public Captcha(string sessionID)
 		{
-            this.Countdown = null;
-            this.DisplayNotice = null;
-            this.SessionID = "";
-            this.timeLeft = 30;
-            this.components = null;
             this.InitializeComponent();
             this.SessionID = sessionID;
 		}
 
 		public Captcha(int timeLeft, string title)
 		{
-            this.Countdown = null;
-            this.DisplayNotice = null;
-            this.SessionID = "";
-            this.timeLeft = 30;
-            this.components = null;
             this.InitializeComponent();
             this.timeLeft = timeLeft;
             this.lblTitle.Text = title;
@@ -70,11 +50,6 @@ namespace UI
 
 		public Captcha(string sessionID, string title)
 		{
-            this.Countdown = null;
-            this.DisplayNotice = null;
-            this.SessionID = "";
-            this.timeLeft = 30;
-            this.components = null;
             this.InitializeComponent();
             this.SessionID = sessionID;
             this.lblTitle.Text = title;
@@ -82,11 +57,6 @@ namespace UI
 
 		public Captcha(string sessionID, int timeLeft, string title)
 		{
-            this.Countdown = null;
-            this.DisplayNotice = null;
-            this.SessionID = "";
-            this.timeLeft = 30;
-            this.components = null;
             this.InitializeComponent();
             this.SessionID = sessionID;
             this.timeLeft = timeLeft;

@@ -27,19 +27,19 @@ namespace UI
             return "|||||";
         }
 
-        public static void UpdateConfigFileVersion(string[] Versions)
+        public static void UpdateConfigFileVersion(string[] versions)
         {
             // Has no WHERE clause, so every row is updated, and on an empty table nothing is
-            // stored; Versions must hold at least six elements or indexing throws.
+            // stored; versions must hold at least six elements or indexing throws.
             string cmdText = "update ConfigFileVersion set Citys=@Citys, TaoBaoCategory1=@TaoBaoCategory1, TaoBaoCategory2=@TaoBaoCategory2, TmallCategory1=@TmallCategory1, TmallCategory2=@TmallCategory2, UserAgent=@UserAgent";
             SQLiteParameter[] parameters = new SQLiteParameter[]
             {
-                new SQLiteParameter("@Citys", Versions[0]),
-                new SQLiteParameter("@TaoBaoCategory1", Versions[1]),
-                new SQLiteParameter("@TaoBaoCategory2", Versions[2]),
-                new SQLiteParameter("@TmallCategory1", Versions[3]),
-                new SQLiteParameter("@TmallCategory2", Versions[4]),
-                new SQLiteParameter("@UserAgent", Versions[5])
+                new SQLiteParameter("@Citys", versions[0]),
+                new SQLiteParameter("@TaoBaoCategory1", versions[1]),
+                new SQLiteParameter("@TaoBaoCategory2", versions[2]),
+                new SQLiteParameter("@TmallCategory1", versions[3]),
+                new SQLiteParameter("@TmallCategory2", versions[4]),
+                new SQLiteParameter("@UserAgent", versions[5])
             };
             SQLiteDBHelper.ExecuteNonQuery(cmdText, parameters);
         }

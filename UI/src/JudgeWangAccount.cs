@@ -23,11 +23,11 @@ namespace UI
             DataTable dataTable = SQLiteDBHelper.ExecuteDataTable("select * from WangWang where QQNumber=@QQNumber order by ID desc", new SQLiteParameter[] { new SQLiteParameter("@QQNumber", MySession.QQNumber) });
             foreach (DataRow dataRow in dataTable.Rows)
             {
-                int num = int.Parse(dataRow["UsedTimesForEnshrineShop"].ToString().Trim());
-                int num2 = int.Parse(dataRow["UsedTimesForEnshrineProduct"].ToString().Trim());
+                int shopTimes = int.Parse(dataRow["UsedTimesForEnshrineShop"].ToString().Trim());
+                int productTimes = int.Parse(dataRow["UsedTimesForEnshrineProduct"].ToString().Trim());
                 // Either count under 5 is enough, so a row with shop 5 and product 3 is still
                 // chosen.
-                if (num < 5 || num2 < 5)
+                if (shopTimes < 5 || productTimes < 5)
                 {
                     NowTask.WangAccountID = dataRow["ID"].ToString().Trim();
                     return dataRow["Account"].ToString().Trim() + "|" + dataRow["Password"].ToString().Trim();
@@ -37,31 +37,25 @@ namespace UI
             dataTable.Dispose();
             // "|" means no account is left; splitting it yields an empty account and an empty
             // password.
-            string result = "|";
-            return result;
+            return "|";
         }
 
-        public static void UpdateEnshrineNum(int EnshrineShop, int EnshrineProduct)
+        public static void UpdateEnshrineNum(int enshrineShop, int enshrineProduct)
         {
             // An argument of 2 adds nothing; any other value, including 1, is added as given.
-            if (EnshrineShop == 2)
+            if (enshrineShop == 2)
             {
-                EnshrineShop = 0;
+                enshrineShop = 0;
             }
-            if (EnshrineProduct == 2)
+            if (enshrineProduct == 2)
             {
-                EnshrineProduct = 0;
+                enshrineProduct = 0;
             }
             // Only int values are concatenated into the SQL text, and the row is matched by the
             // remembered ID together with the QQ number.
-            string cmdText = string.Concat(new string[]
-			{
-				"update WangWang set UsedTimesForEnshrineShop=UsedTimesForEnshrineShop+",
-				EnshrineShop.ToString(),
-				", UsedTimesForEnshrineProduct=UsedTimesForEnshrineProduct+",
-				EnshrineProduct.ToString(),
-				" where ID=@ID and QQNumber=@QQNumber"
-			});
+            string cmdText = "update WangWang set UsedTimesForEnshrineShop=UsedTimesForEnshrineShop+" + enshrineShop
+                + ", UsedTimesForEnshrineProduct=UsedTimesForEnshrineProduct+" + enshrineProduct
+                + " where ID=@ID and QQNumber=@QQNumber";
             SQLiteDBHelper.ExecuteNonQuery(cmdText, new SQLiteParameter[] { new SQLiteParameter("@ID", NowTask.WangAccountID), new SQLiteParameter("@QQNumber", MySession.QQNumber) });
         }
 
@@ -70,13 +64,13 @@ namespace UI
             DataTable dataTable = SQLiteDBHelper.ExecuteDataTable("select * from WangWang where QQNumber=@QQNumber order by ID desc", new SQLiteParameter[] { new SQLiteParameter("@QQNumber", MySession.QQNumber) });
             foreach (DataRow dataRow in dataTable.Rows)
             {
-                int num = int.Parse(dataRow["UsedTimesForEnshrineShop"].ToString().Trim());
-                int num2 = int.Parse(dataRow["UsedTimesForEnshrineProduct"].ToString().Trim());
-                if (num < 5 || num2 < 5)
+                int shopTimes = int.Parse(dataRow["UsedTimesForEnshrineShop"].ToString().Trim());
+                int productTimes = int.Parse(dataRow["UsedTimesForEnshrineProduct"].ToString().Trim());
+                if (shopTimes < 5 || productTimes < 5)
                 {
                     // With shop 5 and product 2, only product favouriting is allowed.
-                    TaskThread.AllowEnshrineShop = (num < 5);
-                    TaskThread.AllowEnshrineProduct = (num2 < 5);
+                    TaskThread.AllowEnshrineShop = (shopTimes < 5);
+                    TaskThread.AllowEnshrineProduct = (productTimes < 5);
                     return true;
                 }
             }

@@ -197,12 +197,12 @@ namespace UI
                 new SQLiteParameter("@EndTime", dateTimePicker2.Value.ToString("yy/MM/dd 23:59:59")),
                 new SQLiteParameter("@QQNumber", MySession.QQNumber)
             };
-            DataTable SelectLogInfo = SQLiteDBHelper.ExecuteDataTable("select Time,Message from WorkLog where Time>=@BeginTime and Time<=@EndTime and QQNumber=@QQNumber order by ID desc", parameters);
+            DataTable logInfo = SQLiteDBHelper.ExecuteDataTable("select Time,Message from WorkLog where Time>=@BeginTime and Time<=@EndTime and QQNumber=@QQNumber order by ID desc", parameters);
             ListViewItem lvi = null;
             string message = "";
 
             listView1.Items.Clear();
-            foreach (DataRow dr in SelectLogInfo.Rows)
+            foreach (DataRow dr in logInfo.Rows)
             {
                 message = dr["Message"].ToString().Trim();
                 lvi = new ListViewItem(new[] { dr["Time"].ToString().Trim(), message });
@@ -218,8 +218,8 @@ namespace UI
                 listView1.Items.Add(lvi);
             }
             
-            SelectLogInfo.Clear();
-            SelectLogInfo.Dispose();
+            logInfo.Clear();
+            logInfo.Dispose();
             DelVoid del = new DelVoid(this.EnableSearchButton);
             btn_SelectLog.Invoke(del);
         }

@@ -499,11 +499,8 @@ namespace UI
                 {
                     // Invoke on btnSearch runs taskManage_Invoke with the button as its single
                     // argument.
-                    DelControl d = new DelControl(taskManage_Invoke);
-                    Object[] param =new object[1];
                     TaskManage manage = this.tabControl1.TabPages[1].Controls[0] as TaskManage;
-                    param[0] = manage.btnSearch;
-                    manage.btnSearch.Invoke(d, param);
+                    manage.btnSearch.Invoke(new DelControl(taskManage_Invoke), manage.btnSearch);
                 }
             }));
         }
@@ -522,21 +519,18 @@ namespace UI
                     Application.Exit();
                     return;
                 }
-                if (id != MySession.LoginID)
-                {
-                    MessageBox.Show("您的账号已经在其他地方登陆");
-                    Application.Exit();
-                }
+                MessageBox.Show("您的账号已经在其他地方登陆");
+                Application.Exit();
             }
         }
 
         /// <summary>
-        /// Key value 219 pressed with Shift and Alt while the tab control has focus calls
+        /// The [ key pressed with Shift and Alt while the tab control has focus calls
         /// BLLVersion.InitialLocalVersion.
         /// </summary>
         private void tabControl1_KeyDown(object sender, KeyEventArgs e)
         {
-            if ((int)e.KeyCode == 219 && e.Shift && e.Alt)
+            if (e.KeyCode == Keys.OemOpenBrackets && e.Shift && e.Alt)
             {
                 new BLLVersion().InitialLocalVersion();
             }
@@ -700,13 +694,12 @@ namespace UI
         /// </summary>
         private void tsmiInviteFriends_Click(object sender, EventArgs e)
         {
-            string str = MySession.CustomerID.ToString();
-            string str2 = "http://www.taskportal.example/register.aspx?id=" + str;
+            string link = "http://www.taskportal.example/register.aspx?id=" + MySession.CustomerID;
             string text = "\n       千人斩注册邀请链接已成功生成，邀请人和被邀请人共同赠送500刀币\n本邀请链接长期有效，邀请您的朋友注册使用，双方赠送500刀币，系统自动发放\n（点击确定【自动复制】到剪贴板，发送给你的朋友，QQ，微信，贴吧，论坛，微博等）";
             MsgBox box = new MsgBox(text, "已复制到剪贴板，Ctrl+V 黏贴发送给你的朋友");
             box.ShowDialog();
             Clipboard.Clear();
-            Clipboard.SetDataObject(text + "\n" + str2);
+            Clipboard.SetDataObject(text + "\n" + link);
         }
 
         /// <summary>

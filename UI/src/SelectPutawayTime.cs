@@ -88,16 +88,16 @@ namespace UI
         {
             try
             {
-                string str = "&starts=";
-                int num = this.webBrowser1.DocumentText.IndexOf(str);
+                string marker = "&starts=";
+                int index = this.webBrowser1.DocumentText.IndexOf(marker);
                 // Takes the 13 characters right after the marker as a millisecond count and
                 // divides by 1000 to get whole seconds; a missing marker, short text or non-digits
                 // end in the catch.
-                long num2 = long.Parse(this.webBrowser1.DocumentText.Substring(num + str.Length, 13)) / (long) 1000;
-                DateTime time = new DateTime(0x7b2, 1, 1, 8, 0, 0, 0);
+                long seconds = long.Parse(this.webBrowser1.DocumentText.Substring(index + marker.Length, 13)) / 1000;
+                DateTime time = new DateTime(1970, 1, 1, 8, 0, 0, 0);
                 // Adds seconds times 10,000,000 ticks per second to a base of 1970-01-01 08:00;
                 // for the digits 0000003600000 that is 3600 seconds, giving 09:00 on the base day.
-                long ticks = time.Ticks + (num2 * 0x989680L);
+                long ticks = time.Ticks + (seconds * TimeSpan.TicksPerSecond);
                 time = new DateTime(ticks);
                 // Formatted with the current culture's default date and time pattern.
                 return time.ToString();
@@ -116,11 +116,11 @@ namespace UI
         {
             try
             {
-                string str = "&ends=";
-                int num = this.webBrowser1.DocumentText.IndexOf(str);
-                long num2 = long.Parse(this.webBrowser1.DocumentText.Substring(num + str.Length, 13)) / (long) 1000;
-                DateTime time = new DateTime(0x7b2, 1, 1, 8, 0, 0, 0);
-                long ticks = time.Ticks + (num2 * 0x989680L);
+                string marker = "&ends=";
+                int index = this.webBrowser1.DocumentText.IndexOf(marker);
+                long seconds = long.Parse(this.webBrowser1.DocumentText.Substring(index + marker.Length, 13)) / 1000;
+                DateTime time = new DateTime(1970, 1, 1, 8, 0, 0, 0);
+                long ticks = time.Ticks + (seconds * TimeSpan.TicksPerSecond);
                 time = new DateTime(ticks);
                 return time.ToString();
             }
@@ -243,27 +243,25 @@ namespace UI
             {
                 return;
             }
-            ListViewItem item;
-            HtmlElementCollection elementsByTagName = this.webBrowser1.Document.GetElementsByTagName("title");
-            string str = "";
-            if ((elementsByTagName.Count > 0) && (elementsByTagName[0].InnerText != null))
+            HtmlElementCollection titles = this.webBrowser1.Document.GetElementsByTagName("title");
+            string title = "";
+            if ((titles.Count > 0) && (titles[0].InnerText != null))
             {
-                str = elementsByTagName[0].InnerText.Trim();
+                title = titles[0].InnerText.Trim();
             }
             string putawayTime = this.getPutawayTime();
             string putdownTime = this.getPutdownTime();
             // A row is added only when the title and both times are non-empty; any missing one
             // yields the failure message.
-            if ((str == "") || ((putawayTime == "") || (putdownTime == "")))
+            if ((title == "") || ((putawayTime == "") || (putdownTime == "")))
             {
                 this.lblMessage.Text = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + " 处理失败，检查网速是否太慢或者链接有误，请重试...";
             }
             else
             {
-                item = null;
                 // The link column uses the textbox's current text, which may have been edited
                 // since navigation began.
-                item = new ListViewItem(new string[] { str, this.txt_ProductLink.Text.Trim(), putawayTime, putdownTime });
+                ListViewItem item = new ListViewItem(new string[] { title, this.txt_ProductLink.Text.Trim(), putawayTime, putdownTime });
                 this.listView1.Items.Add(item);
                 this.lblMessage.Text = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + " 查询成功，结果如下：";
             }

@@ -128,7 +128,7 @@ namespace UI {
 		/// </summary>
 		private void BatchPublish() {
 			while ((int)this.lvNF.Invoke(new Func<int>(() => this.lvNF.CheckedItems.Count)) > 0) {
-				bool firstSuccess = UI.BLL.BLLCopyTaskConfig.Go((long)this.lvNF.Invoke(new Func<long>(this.UncheckFirstChecked)));
+				bool firstSuccess = BLLCopyTaskConfig.Go((long)this.lvNF.Invoke(new Func<long>(this.UncheckFirstChecked)));
 				int result = firstSuccess ? FormPool.PublishTaskForm.PrepareSubmitForBatch() : 0;
 				if (result != 0) {
 					if (result == 1) {
@@ -142,8 +142,8 @@ namespace UI {
 					Thread.Sleep(1000);
 				}
 			}
-			UI.BLL.BLLRefreshTimer.Go();
-			UI.BLL.BLLSearchTaskConfigList.Go();
+			BLLRefreshTimer.Go();
+			BLLSearchTaskConfigList.Go();
 			FormPool.PublishTaskForm.btnSubmitTask.Invoke(new MethodInvoker(() => FormPool.PublishTaskForm.btnSubmitTask.Text = "发布任务"));
 			new DialogMsg("完成批量发布");
 		}
@@ -212,7 +212,7 @@ namespace UI {
 		private void DeleteSelected() {
 			while ((int)this.lvNF.Invoke(new Func<int>(() => this.lvNF.CheckedItems.Count)) > 0) {
 				long taskConfigID = (long)this.lvNF.Invoke(new Func<long>(this.UncheckFirstChecked));
-				string result = UI.BLL.BLLDeleteTaskConfig.Go(taskConfigID) ?? "0";
+				string result = BLLDeleteTaskConfig.Go(taskConfigID) ?? "0";
 				string[] info = result.Split(new char[]{
 					'|'
 				});
@@ -263,8 +263,8 @@ namespace UI {
 		/// Aborts any batch thread before the components are disposed.
 		/// </summary>
 		protected override void Dispose(bool disposing) {
-			UI.ThreadPool.AbortThread(this.threadForDeleted);
-			UI.ThreadPool.AbortThread(this.threadForPublish);
+			ThreadPool.AbortThread(this.threadForDeleted);
+			ThreadPool.AbortThread(this.threadForPublish);
 			if (disposing && this.components != null) {
 				this.components.Dispose();
 			}
@@ -643,8 +643,7 @@ namespace UI {
 					this.lvNF.ListViewItemSorter = ss;
 					if (e.Column != this.sortColumnIndex) {
 						this.sortDirect = (ss.SortOrder = SortOrder.Ascending);
-						ColumnHeader colH = this.lvNF.Columns[e.Column];
-						colH.Text += "↑";
+						this.lvNF.Columns[e.Column].Text += "↑";
 						string text = this.lvNF.Columns[this.sortColumnIndex].Text;
 						this.lvNF.Columns[this.sortColumnIndex].Text = text.Substring(0, text.Length - 1);
 					} else if (this.sortDirect == SortOrder.Descending) {
@@ -669,8 +668,7 @@ namespace UI {
 					this.lvNF.ListViewItemSorter = sd;
 					if (e.Column != this.sortColumnIndex) {
 						this.sortDirect = (sd.SortOrder = SortOrder.Ascending);
-						ColumnHeader colH = this.lvNF.Columns[e.Column];
-						colH.Text += "↑";
+						this.lvNF.Columns[e.Column].Text += "↑";
 						string text = this.lvNF.Columns[this.sortColumnIndex].Text;
 						this.lvNF.Columns[this.sortColumnIndex].Text = text.Substring(0, text.Length - 1);
 					} else {
@@ -719,7 +717,7 @@ namespace UI {
 				if (item != null && (item.Tag == null && item.SubItems[0].Text.Trim() != "") && this.mouseDownPoint.X < this.lvNF.Columns[0].Width && this.mouseDownPoint.X > 20) {
 					if (item.ImageIndex == 0) {
 						item.ImageIndex = 1;
-						UI.BLL.BLLExpandChildTask.Go(item);
+						BLLExpandChildTask.Go(item);
 						return;
 					}
 					item.ImageIndex = 0;
@@ -727,9 +725,9 @@ namespace UI {
 				}
 				return;
 			}
-			ListViewItem item2 = this.lvNF.GetItemAt(e.X, e.Y);
-			if (item2 != null) {
-				if (item2.SubItems[0].Text.Trim() == "") {
+			ListViewItem clickedItem = this.lvNF.GetItemAt(e.X, e.Y);
+			if (clickedItem != null) {
+				if (clickedItem.SubItems[0].Text.Trim() == "") {
 					this.tsmiCopy.Enabled = false;
 					return;
 				}
@@ -754,7 +752,7 @@ namespace UI {
 		/// Invoke.
 		/// </summary>
 		private void PrepareSearch() {
-			UI.BLL.BLLSearchTaskConfigList.Go();
+			BLLSearchTaskConfigList.Go();
 			DelVoid d = new DelVoid(this.EnableBtnSearch);
 			this.btnSearch.Invoke(d);
 		}
@@ -765,7 +763,7 @@ namespace UI {
 		/// </summary>
 		private void Refresh() {
 			while (true) {
-				UI.BLL.BLLSearchTaskConfigList.Go();
+				BLLSearchTaskConfigList.Go();
 				for (int minutes = (int)this.nudIntervalTimeForSearchTask.Value; minutes > 0; minutes--) {
 					Thread.Sleep(60 * 1000);
 				}
@@ -833,7 +831,7 @@ namespace UI {
 		}
 
 		private void tsmiCopy_Click(object sender, EventArgs e) {
-			UI.BLL.BLLCopyTaskConfig.Go();
+			BLLCopyTaskConfig.Go();
 		}
 
 		/// <summary>
@@ -842,14 +840,14 @@ namespace UI {
 		/// </summary>
 		private void tsmiDelete_Click(object sender, EventArgs e) {
 			int index = this.lvNF.FocusedItem.Index;
-			string batchNo = this.lvNF.SelectedItems[0].SubItems[0].Text.ToString();
+			string batchNo = this.lvNF.SelectedItems[0].SubItems[0].Text;
 			if (DialogResult.Yes == MessageBox.Show("确认删除吗？", "消息", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk)) {
 				if (batchNo.Length > 0) {
-					UI.BLL.BLLDeleteTaskConfig.Go();
+					BLLDeleteTaskConfig.Go();
 					return;
 				}
 
-				UI.BLL.BLLDeleteTask.Go();
+				BLLDeleteTask.Go();
 			}
 		}
 
@@ -894,7 +892,7 @@ namespace UI {
 		}
 
 		private void tsmiUpdate_Click(object sender, EventArgs e) {
-			UI.BLL.BLLUpdateTaskConfig.Go();
+			BLLUpdateTaskConfig.Go();
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ namespace UI
 {
     public partial class WangAccount : Form
     {
-        private static int rows;
+        private static int selectedRow;
 
         #region 构造函数
         public WangAccount()
@@ -21,9 +21,9 @@ namespace UI
         /// <summary>
         /// 判断账户是否存在
         /// </summary>
-        private bool AccountExists_ForAdd(string Account)
+        private bool AccountExists_ForAdd(string account)
         {
-            SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@Account", Account), new SQLiteParameter("@QQNumber", MySession.QQNumber) };
+            SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@Account", account), new SQLiteParameter("@QQNumber", MySession.QQNumber) };
             if (SQLiteDBHelper.ExecuteScalar("select Account from WangWang where Account=@Account and QQNumber=@QQNumber", parameters) == null)
             {
                 return false;
@@ -36,16 +36,16 @@ namespace UI
         /// <summary>
         /// 判断账户是否存在
         /// </summary>
-        private bool AccountExists_ForUpdate(string Account, string Pwd)
+        private bool AccountExists_ForUpdate(string account, string password)
         {
-            SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@Account", Account), new SQLiteParameter("@QQNumber", MySession.QQNumber) };
+            SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@Account", account), new SQLiteParameter("@QQNumber", MySession.QQNumber) };
             DataTable dt =SQLiteDBHelper.ExecuteDataTable("select Account,Password from WangWang where Account=@Account and QQNumber=@QQNumber", parameters);
             if (dt != null)
             {
                 //修改前后都是相同的内容
                 if (dt.Rows.Count == 1)
                 {
-                    if (dt.Rows[0]["Account"].ToString().Trim() == Account && dt.Rows[0]["Password"].ToString().Trim() == Pwd)
+                    if (dt.Rows[0]["Account"].ToString().Trim() == account && dt.Rows[0]["Password"].ToString().Trim() == password)
                     {
                         return true;
                     }
@@ -85,7 +85,7 @@ namespace UI
         {
             if (txtWangName.Text.Trim() != "" && txtPassword.Text.Trim() != "")
             {
-                if (AccountExists_ForAdd(txtWangName.Text.Trim()) == true)
+                if (AccountExists_ForAdd(txtWangName.Text.Trim()))
                 {
                     MessageBox.Show("该账户已经存在，添加失败");
                     return;
@@ -95,9 +95,9 @@ namespace UI
                 if (SQLiteDBHelper.ExecuteNonQuery("insert into WangWang(Account,Password,QQNumber) values(@Account,@Password,@QQNumber)", parameters) == 1)
                 {
                     LoadWangAccount();
-                    rows = lvWangAccount.Items.Count - 1;
+                    selectedRow = lvWangAccount.Items.Count - 1;
                     UnSelected();
-                    lvWangAccount.Items[rows].Selected = true;
+                    lvWangAccount.Items[selectedRow].Selected = true;
                 }
                 else
                 {
@@ -152,9 +152,9 @@ namespace UI
                 //获取索引值
                 for (int i = 0; i < lvWangAccount.Items.Count; i++)
                 {
-                    if (lvWangAccount.Items[i].Selected == true)
+                    if (lvWangAccount.Items[i].Selected)
                     {
-                        rows = i;
+                        selectedRow = i;
                         break;
                     }
                 }
@@ -178,16 +178,16 @@ namespace UI
         #region 删除此行
         private void tsmi_DeleteWangAccount_Click(object sender, EventArgs e)
         {
-            if (rows >= lvWangAccount.Items.Count)
+            if (selectedRow >= lvWangAccount.Items.Count)
             {
                 return;
             }
-            SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@ID", lvWangAccount.Items[rows].SubItems[0].Text.Trim()) };
+            SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@ID", lvWangAccount.Items[selectedRow].SubItems[0].Text.Trim()) };
             if (SQLiteDBHelper.ExecuteNonQuery("delete from WangWang where ID=@ID", parameters) == 1)
             {
                 LoadWangAccount();
 
-                if (rows <= 1 && lvWangAccount.Items.Count > 0)
+                if (selectedRow <= 1 && lvWangAccount.Items.Count > 0)
                 {
                     lvWangAccount.Items[0].Selected = true;
                 }
@@ -198,7 +198,7 @@ namespace UI
                 else
                 {
                     UnSelected();
-                    lvWangAccount.Items[rows - 1].Selected = true;
+                    lvWangAccount.Items[selectedRow - 1].Selected = true;
                 }
             }
             else
@@ -223,28 +223,28 @@ namespace UI
         {
             if (txtWangName.Text.Trim() != "" && txtPassword.Text.Trim() != "")
             {
-                if (AccountExists_ForUpdate(txtWangName.Text.Trim(), txtPassword.Text.Trim()) == true)
+                if (AccountExists_ForUpdate(txtWangName.Text.Trim(), txtPassword.Text.Trim()))
                 {
                     MessageBox.Show("修改前后一致，修改失败");
                     return;
                 }
-                if (rows >= lvWangAccount.Items.Count)
+                if (selectedRow >= lvWangAccount.Items.Count)
                 {
                     return;
                 }
-                if (txtWangName.Text.Trim() != lvWangAccount.Items[rows].SubItems[1].Text && AccountExists_ForAdd(txtWangName.Text.Trim()) == true)
+                if (txtWangName.Text.Trim() != lvWangAccount.Items[selectedRow].SubItems[1].Text && AccountExists_ForAdd(txtWangName.Text.Trim()))
                 {
                     MessageBox.Show("该账户已经存在，修改失败");
                     return;
                 }
 
-                SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@Account", txtWangName.Text.Trim()), new SQLiteParameter("@Password", txtPassword.Text.Trim()), new SQLiteParameter("@ID", lvWangAccount.Items[rows].SubItems[0].Text.Trim()) };
+                SQLiteParameter[] parameters = new SQLiteParameter[] { new SQLiteParameter("@Account", txtWangName.Text.Trim()), new SQLiteParameter("@Password", txtPassword.Text.Trim()), new SQLiteParameter("@ID", lvWangAccount.Items[selectedRow].SubItems[0].Text.Trim()) };
                 if (SQLiteDBHelper.ExecuteNonQuery("update WangWang set Account=@Account,Password=@Password where ID=@ID", parameters) == 1)
                 {
                     MessageBox.Show("修改成功");
                     LoadWangAccount();
                     UnSelected();
-                    lvWangAccount.Items[rows].Selected = true;
+                    lvWangAccount.Items[selectedRow].Selected = true;
                 }
                 else
                 {

@@ -65,15 +65,15 @@ namespace UI
         private void webBrowser1_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
             webBrowser1.Document.GetElementById("txtCustomerID").SetAttribute("value", UI.Lib.MySession.CustomerID.ToString());
-            webBrowser1.Document.GetElementById("txtQQNumber").SetAttribute("value", UI.Lib.MySession.QQNumber.ToString());
-            webBrowser1.Document.GetElementById("txtLoginPassword").SetAttribute("value", UI.Lib.MySession.LoginPassword.ToString());
+            webBrowser1.Document.GetElementById("txtQQNumber").SetAttribute("value", UI.Lib.MySession.QQNumber);
+            webBrowser1.Document.GetElementById("txtLoginPassword").SetAttribute("value", UI.Lib.MySession.LoginPassword);
             webBrowser1.Visible = true;
         }
 
         private void WinRecharge_Load(object sender, EventArgs e)
         {
-            UI.Mod.Server s = UI.BLL.BLLGetServer.Get();            
-            webBrowser1.Url = new System.Uri(s.Host + "chongzhi.aspx");
+            UI.Mod.Server server = UI.BLL.BLLGetServer.Get();
+            webBrowser1.Url = new System.Uri(server.Host + "chongzhi.aspx");
         }
     }
 }

@@ -20,8 +20,8 @@ namespace UI.BLL
         {
             // Throws if no row is selected or the second column is not a whole number, since index
             // 0 and long.Parse are used unchecked.
-            long _ts_id = long.Parse(FormPool.TaskManage.lvNF.SelectedItems[0].SubItems[1].Text.ToString());
-            string posturl = null;
+            long taskID = long.Parse(FormPool.TaskManage.lvNF.SelectedItems[0].SubItems[1].Text);
+            string response = null;
             string postdata = "key=YOUR_API_KEY&CustomerID="
                             + MySession.CustomerID
                             + "&QQNumber="
@@ -29,12 +29,12 @@ namespace UI.BLL
                             + "&LoginPassword="
                             + Uri.EscapeDataString(MySession.LoginPassword)
                             + "&TaskID="
-                            + _ts_id
+                            + taskID
                             ;
-            UI.Mod.Server server = BLLGetServer.Get();
+            Server server = BLLGetServer.Get();
             try
             {
-                posturl = Lib.Http.Post(server.Host + "ashxs/CDTDeleteTask.ashx", ref postdata);
+                response = Http.Post(server.Host + "ashxs/CDTDeleteTask.ashx", ref postdata);
             }
             catch (Exception)
             {
@@ -43,29 +43,28 @@ namespace UI.BLL
                 MessageBox.Show("网络错误");
                 return;
             }
-            string[] arr = posturl.Split('|');
+            string[] arr = response.Split('|');
             switch (arr[0])
             {
                 case "0":
-                    MessageBox.Show("任务" + _ts_id + "，删除失败，可能服务器繁忙，请稍后再试...", "任务删除失败");
+                    MessageBox.Show("任务" + taskID + "，删除失败，可能服务器繁忙，请稍后再试...", "任务删除失败");
                     break;
                 case "1":
                     BLLSearchTaskConfigList.Go();
                     // Codes 1 and 3 both refresh the list, but only 1 carries a refund in the
                     // second field. It is truncated, e.g. "12.8" shows as 12. Unknown codes show
                     // nothing.
-                    Decimal _dc = decimal.Parse(arr[1]);
-                    MessageBox.Show("删除成功，共计成功退回" + (int)_dc + "刀币", "任务删除成功");
+                    MessageBox.Show("删除成功，共计成功退回" + (int)decimal.Parse(arr[1]) + "刀币", "任务删除成功");
                     break;
                 case "2":
-                    MessageBox.Show("任务" + _ts_id + "，正在执行中\n\n无法删除，请刷新查看...", "任务删除失败");
+                    MessageBox.Show("任务" + taskID + "，正在执行中\n\n无法删除，请刷新查看...", "任务删除失败");
                     break;
                 case "3":
                     BLLSearchTaskConfigList.Go();
                     MessageBox.Show("删除成功");
                     break;
                 case "4":
-                    MessageBox.Show("任务" + _ts_id + "，任务执行完或已回收\n\n无法删除，请刷新查看...任务状态", "任务删除失败");
+                    MessageBox.Show("任务" + taskID + "，任务执行完或已回收\n\n无法删除，请刷新查看...任务状态", "任务删除失败");
                     break;
             }
         }

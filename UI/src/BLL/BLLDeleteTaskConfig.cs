@@ -9,9 +9,7 @@
 namespace UI.BLL
 {
     using System;
-    using System.Runtime.CompilerServices;
     using System.Windows.Forms;
-    using UI;
     using UI.Lib;
     using UI.Mod;
 
@@ -21,12 +19,12 @@ namespace UI.BLL
         {
             // The task ID comes from the second column of the first selected row; with no row
             // selected, SelectedItems[0] throws before any request is made.
-            string option = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + FormPool.TaskManage.lvNF.SelectedItems[0].SubItems[1].Text;
-            string s = null;
+            string postData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + FormPool.TaskManage.lvNF.SelectedItems[0].SubItems[1].Text;
+            string response = null;
             Server server = BLLGetServer.Get();
             try
             {
-                s = Http.Post(server.Host + "ashxs/DeleteTaskConfig.ashx", ref option);
+                response = Http.Post(server.Host + "ashxs/DeleteTaskConfig.ashx", ref postData);
             }
             catch (Exception)
             {
@@ -37,9 +35,9 @@ namespace UI.BLL
             // Fields are positional: "4|n|amount" has the deleted count at index 1 and the refund
             // at 2, while "5|k|n|amount" shifts both by one, with index 1 holding the count the
             // message reports as not deleted.
-            string[] strArray = s.Split(new char[] { '|' });
+            string[] fields = response.Split(new char[] { '|' });
             // A code outside 0 to 5 shows no message at all.
-            switch (strArray[0])
+            switch (fields[0])
             {
                 case "0":
                     MessageBox.Show("本次任务删除失败，可能服务器繁忙，请稍后再试...", "任务删除失败");
@@ -56,18 +54,18 @@ namespace UI.BLL
 
                 case "3":
                     BLLSearchTaskConfigList.Go();
-                    MessageBox.Show("删除" + strArray[1] + "个。有些在被做，没被删除");
+                    MessageBox.Show("删除" + fields[1] + "个。有些在被做，没被删除");
                     break;
 
                 case "4":
                     BLLSearchTaskConfigList.Go();
                     // The refund is parsed as a decimal and truncated, so "12.9" is shown as 12.
-                    MessageBox.Show("删除成功，本次共删除未被接的数量" + strArray[1] + "个，共计成功退回" + ((int) decimal.Parse(strArray[2])) + "刀币", "任务删除成功");
+                    MessageBox.Show("删除成功，本次共删除未被接的数量" + fields[1] + "个，共计成功退回" + (int)decimal.Parse(fields[2]) + "刀币", "任务删除成功");
                     break;
 
                 case "5":
                     BLLSearchTaskConfigList.Go();
-                    MessageBox.Show(string.Concat(new object[] { "删除成功，本次共删除未被接的数量", strArray[2], "个，共计成功退回", (int) decimal.Parse(strArray[3]), "刀币\n\n其中有", strArray[1], "个，无被删除" }), "任务删除成功");
+                    MessageBox.Show("删除成功，本次共删除未被接的数量" + fields[2] + "个，共计成功退回" + (int)decimal.Parse(fields[3]) + "刀币\n\n其中有" + fields[1] + "个，无被删除", "任务删除成功");
                     break;
             }
         }
@@ -76,13 +74,13 @@ namespace UI.BLL
         /// Returns the raw reply, or null when the post throws, so a caller must check for null
         /// before splitting it.
         /// </summary>
-        public static string Go(long taskconfigID)
+        public static string Go(long taskConfigID)
         {
-            string option = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + taskconfigID;
+            string postData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID + "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" + Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + taskConfigID;
             Server server = BLLGetServer.Get();
             try
             {
-                return Http.Post(server.Host + "ashxs/DeleteTaskConfig.ashx", ref option);
+                return Http.Post(server.Host + "ashxs/DeleteTaskConfig.ashx", ref postData);
             }
             catch (Exception)
             {

@@ -4,6 +4,7 @@ namespace UI.BLL
 	using System.Drawing;
 	using System.Windows.Forms;
     using Lib;
+    using Mod;
 
 	public class BLLExpandChildTask
 	{
@@ -11,15 +12,15 @@ namespace UI.BLL
 		{
 			FormPool.TaskManage.lvNF.ListViewItemSorter = null;
 
-            string ChildTaskPostData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID +
+            string childTaskPostData = "key=YOUR_API_KEY&CustomerID=" + MySession.CustomerID +
                                        "&QQNumber=" + MySession.QQNumber + "&LoginPassword=" +
                                        Uri.EscapeDataString(MySession.LoginPassword) + "&TaskConfigID=" + lvi.SubItems[1].Text;
 
-			string Response = null;
-			UI.Mod.Server server = BLLGetServer.Get();
+			string response = null;
+			Server server = BLLGetServer.Get();
 			try
 			{
-				Response = Lib.Http.Post(server.Host + "ashxs/GetChildTaskInfoV1.ashx", ref ChildTaskPostData);
+				response = Http.Post(server.Host + "ashxs/GetChildTaskInfoV1.ashx", ref childTaskPostData);
 			}
 			catch (Exception)
 			{
@@ -28,16 +29,16 @@ namespace UI.BLL
 				return;
 			}
 
-            ListViewItem ChildTaskListViewItem_Columns = new ListViewItem(new[] { "", "编号", "被接时间", "完成时间", "任务状态", "详情" })
+            ListViewItem headerItem = new ListViewItem(new[] { "", "编号", "被接时间", "完成时间", "任务状态", "详情" })
                 {
                     BackColor = Color.FromArgb(202, 228, 255)
                 };
 
-		    FormPool.TaskManage.lvNF.Items.Insert(lvi.Index + 1, ChildTaskListViewItem_Columns);
+		    FormPool.TaskManage.lvNF.Items.Insert(lvi.Index + 1, headerItem);
             int i = 2;
-			if (Response.Length > 0)
+			if (response.Length > 0)
 			{
-				string[] strArrayChildTask = Response.Split(new[] { '*' });
+				string[] strArrayChildTask = response.Split(new[] { '*' });
 
 				foreach (string strChildTask in strArrayChildTask)
 				{
@@ -77,11 +78,10 @@ namespace UI.BLL
 					{
 						endTime = DateTime.Parse(endTime).ToString("M-d H:m:s");
 					}
-					ListViewItem childTaskListViewItem_Data = new ListViewItem(new[] { "", strArrayChildTaskInfo[0], beginTime, endTime, taskStatus, reason })
+					ListViewItem childTaskListViewItem = new ListViewItem(new[] { "", strArrayChildTaskInfo[0], beginTime, endTime, taskStatus, reason })
 						{
 							BackColor = Color.FromArgb(202, 228, 255)
 						};
-					ListViewItem childTaskListViewItem = childTaskListViewItem_Data;
 					FormPool.TaskManage.lvNF.Items.Insert(lvi.Index + i, childTaskListViewItem);
 					i++;
 				}

@@ -26,9 +26,9 @@ namespace UI.BLL
         /// This pattern is stricter than the form's: the item link must carry a title attribute,
         /// and user_number_id must come directly after the "?".
         /// </summary>
-        public BLLSearchRank(UI.SearchRank o)
+        public BLLSearchRank(UI.SearchRank form)
         {
-            this.sr = o;
+            this.sr = form;
             this.regMatchProductItem = new Regex("<a[^>]*?href=\"((http:)?//((detail\\.tmall)|(item\\.taobao))\\.com/item\\.htm\\?id=(\\d+))([^>]*)?\"[^>]*?title=[^>]*?>([^>]*?)</a>(\\S|\\s)*?href=\"http://store\\.taobao\\.com/((shop/view_shop\\.htm)|(search\\.htm))\\?user_number_id=(\\d+)(&[^>]*)?\">([^<]*?)</a>");
         }
 
@@ -50,9 +50,9 @@ namespace UI.BLL
         private string GetWordAfterEncoding(Encoding e, string searchValue)
         {
             StringBuilder builder = new StringBuilder();
-            foreach (byte num in e.GetBytes(searchValue))
+            foreach (byte b in e.GetBytes(searchValue))
             {
-                builder.Append("%" + Convert.ToString(num, 0x10));
+                builder.Append("%" + Convert.ToString(b, 16));
             }
             return builder.ToString();
         }
@@ -62,38 +62,38 @@ namespace UI.BLL
             string url = null;
             int pageSize = 0;
             this.IsWangWang = !Regex.IsMatch(this.sr.txtMaiJia.Text, @"^\d+$");
-            DelVoid method = new DelVoid(this.SearchCompleted);
+            DelVoid searchCompleted = new DelVoid(this.SearchCompleted);
             DelVoidString setMessage = new DelVoidString(this.SetMessage);
-            string str = null;
+            string pageUrl = null;
             DelAddToList addToList = new DelAddToList(this.AddToList);
             // The limit stays at 5 when the page field cannot be parsed.
-            int num = 5;
+            int pageLimit = 5;
             try
             {
-                num = int.Parse(this.sr.txtPageField.Text.Trim());
+                pageLimit = int.Parse(this.sr.txtPageField.Text.Trim());
             }
             catch (Exception)
             {
             }
-            int length = 0;
-            while (pageIndex <= num)
+            int findCount = 0;
+            while (pageIndex <= pageLimit)
             {
                 this.sr.lblMessage.Invoke(setMessage, new object[] { "正在查询第" + pageIndex + "页..." });
 
                 if (pageIndex == 1)
                 {
-                    str = url;
+                    pageUrl = url;
                 }
                 else
                 {
-                    str = url + "&s=" + (pageIndex * pageSize);
+                    pageUrl = url + "&s=" + (pageIndex * pageSize);
                 }
                 pageIndex++;
             }
             // Both calls go through Invoke, so the button and the label are changed on the UI
             // thread even when Go runs on another thread.
-            this.sr.btnSearch.Invoke(method, new object[0]);
-            this.sr.lblMessage.Invoke(setMessage, new object[] { "总共为您找到" + length + "个" });
+            this.sr.btnSearch.Invoke(searchCompleted, new object[0]);
+            this.sr.lblMessage.Invoke(setMessage, new object[] { "总共为您找到" + findCount + "个" });
         }
 
         public void SearchCompleted()

@@ -10,10 +10,7 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using System.Diagnostics.CodeAnalysis;
 using System.IO;
-using System.Net;
-using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -72,13 +69,11 @@ namespace UI.BLL
             try
             {
                 ArrayList stringEntries = FindUrlCacheEntries(AllForms.COOKIE);
-                int num = 0;
                 foreach (INTERNET_CACHE_ENTRY_INFO entry in stringEntries)
                 {
                     if (!string.IsNullOrEmpty(entry.lpszSourceUrlName) && (entry.lpszSourceUrlName.Trim().Length > 0) && !string.IsNullOrEmpty(entry.lpszLocalFileName) && (entry.lpszLocalFileName.Trim().Length > 0))
                     {
                         DeleteUrlCacheEntry(entry.lpszSourceUrlName);
-                        num++;
                     }
                 }
             }
@@ -115,14 +110,14 @@ namespace UI.BLL
                 return false;
             }
             Process process = Process.Start(fileName, "/AUTO -");
-            int num = 0;
-            // num counts elapsed milliseconds; with TimeOut at 60000 the loop gives up when num
+            int waited = 0;
+            // waited counts elapsed milliseconds; with TimeOut at 60000 the loop gives up when it
             // reaches 60100, after 601 sleeps.
             while (!process.HasExited)
             {
                 Thread.Sleep(100);
-                num += 100;
-                if (num > TimeOut)
+                waited += 100;
+                if (waited > TimeOut)
                 {
                     break;
                 }
@@ -142,7 +137,7 @@ namespace UI.BLL
             Process process;
             try
             {
-                Process process2 = new Process
+                process = new Process
                 {
                     StartInfo = {
                                     FileName = "rundll32.exe",
@@ -151,7 +146,6 @@ namespace UI.BLL
                                     UseShellExecute = true
                                 }
                 };
-                process = process2;
                 process.Start();
             }
             catch (Exception)
@@ -206,7 +200,7 @@ namespace UI.BLL
             if (!BLLCCleanerHelper.IsUseCc || !ClearByCC())
             {
                 Process process = ClearByInetCpl();
-                int num = 0;
+                int waited = 0;
                 // The loop ends only by break, when the process has exited or after more than
                 // TimeOut ms. A null process skips it, but the completion message is still logged.
                 while (process != null)
@@ -214,8 +208,8 @@ namespace UI.BLL
                     if (!process.HasExited)
                     {
                         Thread.Sleep(100);
-                        num += 100;
-                        if (num > TimeOut)
+                        waited += 100;
+                        if (waited > TimeOut)
                         {
                             break;
                         }
@@ -240,24 +234,24 @@ namespace UI.BLL
         /// </summary>
         private static ArrayList FindUrlCacheEntries(string urlPattern)
         {
-            uint num;
+            uint bufferSize;
             ArrayList list = new ArrayList();
             IntPtr buffer = IntPtr.Zero;
-            // The first call passes no buffer, so it reports in num the size needed for the first
-            // entry that matches the pattern, the one the sized call below reads.
-            IntPtr hEnumHandle = FindFirstUrlCacheEntry(urlPattern, buffer, out num);
+            // The first call passes no buffer, so it reports in bufferSize the size needed for the
+            // first entry that matches the pattern, the one the sized call below reads.
+            IntPtr hEnumHandle = FindFirstUrlCacheEntry(urlPattern, buffer, out bufferSize);
             try
             {
                 if (hEnumHandle == IntPtr.Zero)
                 {
-                    // On 0x7a the code allocates num bytes and repeats the call.
+                    // On 0x7a the code allocates bufferSize bytes and repeats the call.
                     // On 0x103 the still-empty list is returned. Any other error falls through
                     // with a zero buffer.
                     switch (Marshal.GetLastWin32Error())
                     {
                         case 0x7a:
-                            buffer = Marshal.AllocHGlobal((int)num);
-                            hEnumHandle = FindFirstUrlCacheEntry(urlPattern, buffer, out num);
+                            buffer = Marshal.AllocHGlobal((int)bufferSize);
+                            hEnumHandle = FindFirstUrlCacheEntry(urlPattern, buffer, out bufferSize);
                             if (Marshal.GetLastWin32Error() == 0x103)
                             {
                                 return null;
@@ -302,26 +296,26 @@ namespace UI.BLL
                     {
                     }
                     buffer = IntPtr.Zero;
-                    num = 0;
+                    bufferSize = 0;
                 }
                 // Each pass asks for the next entry with a zero buffer. A result other than 1 with
-                // error 0x7a leads to allocating num bytes and repeating the call, and 0x103 ends
-                // the walk by returning the list.
+                // error 0x7a leads to allocating bufferSize bytes and repeating the call, and 0x103
+                // ends the walk by returning the list.
                 while (true) {
-                    if (FindNextUrlCacheEntry(hEnumHandle, buffer, out num) != 1L) {
+                    if (FindNextUrlCacheEntry(hEnumHandle, buffer, out bufferSize) != 1L) {
                         switch (Marshal.GetLastWin32Error()) {
                             case 0x7a:
-                                buffer = Marshal.AllocHGlobal((int)num);
-                                FindNextUrlCacheEntry(hEnumHandle, buffer, out num);
+                                buffer = Marshal.AllocHGlobal((int)bufferSize);
+                                FindNextUrlCacheEntry(hEnumHandle, buffer, out bufferSize);
                                 break;
 
                             case 0x103:
                                 return list;
                         }
                     }
-                    var entryInfo2 = (INTERNET_CACHE_ENTRY_INFO)Marshal.PtrToStructure(buffer, typeof(INTERNET_CACHE_ENTRY_INFO));
-                    if (Regex.IsMatch(entryInfo2.lpszSourceUrlName, urlPattern, RegexOptions.IgnoreCase)) {
-                        list.Add(entryInfo2);
+                    var nextEntryInfo = (INTERNET_CACHE_ENTRY_INFO)Marshal.PtrToStructure(buffer, typeof(INTERNET_CACHE_ENTRY_INFO));
+                    if (Regex.IsMatch(nextEntryInfo.lpszSourceUrlName, urlPattern, RegexOptions.IgnoreCase)) {
+                        list.Add(nextEntryInfo);
                     }
                     if (buffer != IntPtr.Zero) {
                         try {
@@ -329,7 +323,7 @@ namespace UI.BLL
                         } catch {
                         }
                         buffer = IntPtr.Zero;
-                        num = 0;
+                        bufferSize = 0;
                     }
                 }
             }

@@ -8,8 +8,7 @@ namespace UI.BLL
 	{
         public void Go()
         {
-            MethodInvoker MeShowMsgForm = ShowMsgForm;
-            FormPool.Main.BeginInvoke(MeShowMsgForm);
+            FormPool.Main.BeginInvoke(new MethodInvoker(this.ShowMsgForm));
         }
 
         void ShowMsgForm()

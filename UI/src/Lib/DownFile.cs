@@ -35,15 +35,13 @@ namespace UI.Lib
             Byte[] block = new Byte[1024];
 
             long offset = 0; // 已读取的字节数
-            long total;
-            total = contentLength/1024;
 
             int readSum, onceRead = 1024; //每次最多读取1KB
 
             // 循环读取所有数据，
             // 直到读取完毕 读取每次读取的数据并保存到缓冲区fileBytes中
 
-            int ij = 0;
+            int readCount = 0;
             try
             {
                 do
@@ -54,11 +52,11 @@ namespace UI.Lib
                     if (contentLength >= 0 && contentLength - offset < readSum)//如果剩余长度不足1024（条件分支语句）
                         readSum = (int)(contentLength - offset);
                     // 从数据流对象中得到0-1024的块的字节个数，并且不断叠加字节长度
-                    ij = stream.Read(block, 0, readSum); 
-                    buffer.Write(block, 0, ij);
-                    offset += ij;
+                    readCount = stream.Read(block, 0, readSum); 
+                    buffer.Write(block, 0, readCount);
+                    offset += readCount;
                 }
-                while (ij > 0);
+                while (readCount > 0);
 
                 stream.Close();
                 response.Close();
@@ -78,7 +76,6 @@ namespace UI.Lib
                 {
                     fileStream.Write(fileBytes, 0, fileBytes.Length);//写
                 }
-                fileBytes = null;
             }
         }
     }

@@ -29,24 +29,21 @@ namespace UI.Lib
             {
                 // For a header such as "text/html; charset=GBK", the part " charset=GBK" splits
                 // into name and value, and the value is lower-cased to "gbk".
-                string []array = res.Headers["content-type"].Split(';');
-                foreach (string s in array)
+                string[] attributes = res.Headers["content-type"].Split(';');
+                foreach (string attribute in attributes)
                 {
-                    string[] array2 = s.Split('=');
-                    if (array2[0].Trim().Equals("charset", StringComparison.OrdinalIgnoreCase))
+                    string[] nameValue = attribute.Split('=');
+                    if (nameValue[0].Trim().Equals("charset", StringComparison.OrdinalIgnoreCase))
                     {
-                        string text = array2[1].Trim().ToLower();
-                        if (text != null)
+                        string text = nameValue[1].Trim().ToLower();
+                        if (text == "utf-8")
                         {
-                            if (text == "utf-8")
-                            {
-                                return Encoding.UTF8;
-                            }
-                            if (text == "gbk")
-                            {
-                                // A declared "gbk" is read with the gb2312 encoding.
-                                return Encoding.GetEncoding("gb2312");
-                            }
+                            return Encoding.UTF8;
+                        }
+                        if (text == "gbk")
+                        {
+                            // A declared "gbk" is read with the gb2312 encoding.
+                            return Encoding.GetEncoding("gb2312");
                         }
                     }
                 }
@@ -73,7 +70,7 @@ namespace UI.Lib
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
             // This is the UTF-8 byte count, not the character count: "a=é" is 3 characters but 4
             // bytes.
-            httpWebRequest.ContentLength = (long)bytes.Length;
+            httpWebRequest.ContentLength = bytes.Length;
             Stream requestStream = httpWebRequest.GetRequestStream();
             requestStream.Write(bytes, 0, bytes.Length);
             // The request body must be fully written and the stream closed before GetResponse

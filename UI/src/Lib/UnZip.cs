@@ -37,14 +37,14 @@ namespace UI.Lib
                     {
                         try
                         {
-                            using (FileStream stream2 = File.Create(extractPath + nextEntry.Name.Replace("/", @"\")))
+                            using (FileStream fileStream = File.Create(extractPath + nextEntry.Name.Replace("/", @"\")))
                             {
                                 int count;
                                 // Each Read returns data only for the current entry and returns 0
                                 // at its end, which ends this loop.
                                 while ((count = inputStream.Read(buffer, 0, buffer.Length)) > 0)
                                 {
-                                    stream2.Write(buffer, 0, count);
+                                    fileStream.Write(buffer, 0, count);
                                 }
                             }
                         }

@@ -234,7 +234,6 @@ namespace MyControl
             {
                 if (sender.Equals(flpTop.Controls[i].Controls[1]))
                 {
-                    int index = (i - 1) / 2;
                     Form frm = panCont.Controls[i] as Form;
                     if (frm.Tag != null && bool.Parse(frm.Tag.ToString()))
                     {
