@@ -69,7 +69,7 @@ namespace LoginTORBETRO
 
         public static bool checkUpdateLoad()
         {
-            bool flag = false;
+            bool updateStarted = false;
             SoftUpdate update = new SoftUpdate(Application.ExecutablePath, "update");
             try
             {
@@ -85,16 +85,16 @@ namespace LoginTORBETRO
                         }
                     };
                     process.Start();
-                    flag = true;
+                    updateStarted = true;
                 }
             }
             catch (Exception exception)
             {
                 MessageBoxEx.Show(exception.Message);
                 MessageBoxEx.Show(exception.StackTrace);
-                flag = false;
+                updateStarted = false;
             }
-            return flag;
+            return updateStarted;
         }
 
         protected override void Dispose(bool disposing)

@@ -25,9 +25,9 @@ namespace UI
                 Process.Start(Application.StartupPath + "\\LoginTORBETRO.exe");
                 return;
             }
-            bool ret = true;
-            mutex = new Mutex(true, "UI.exe", out ret);
-            if (!ret)
+            bool createdNew;
+            mutex = new Mutex(true, "UI.exe", out createdNew);
+            if (!createdNew)
             {
                 MessageBox.Show("已经运行");
                 return;
